@@ -54,6 +54,27 @@ public class GameScoreScript : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// Writes the score into the digits, score[0] the most significant. Leading zeros stay hidden,
+    /// and each digit that changed since the last score is enlarged; Update shrinks it back.
+    /// </summary>
+    public virtual void SetScore(int value) {
+        val_str = value.ToString().PadLeft(score.Length, '0');
+        if (val_str.Length > score.Length) val_str = val_str.Substring(val_str.Length - score.Length);
+        bool leading = true;
+        for (int i = 0; i < score.Length; i++) {
+            int digit = val_str[i] - '0';
+            leading = leading && digit == 0 && i < score.Length - 1;
+            numberSprite[i].hidden = leading;
+            numberSprite[i].lowerLeftUV = numberUV[digit];
+            if (val_str[i] != val_strBackup[i] && !leading) {
+                scaleTemp = scaleZ * 1.5f;
+                score[i].localScale = new Vector3(scaleTemp, scaleTemp, score[i].localScale.z);
+            }
+        }
+        val_strBackup = val_str;
+    }
+
     public virtual void InitScore() {
         for (int idx = 0; idx < score.Length; idx++) numberSprite[idx].hidden = true;
     }

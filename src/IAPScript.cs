@@ -133,6 +133,16 @@ public class IAPScript : MonoBehaviour {
 		deActiveBuyButton[int.Parse(str)]=false;
 	}
 	
+	/// <summary>
+	/// The store's callback for a paid purchase of product str (0 to 2).
+	/// </summary>
+	public void PurchaseSuccessful(string str){
+		int idx = int.Parse(str);
+		Config.carrotCount += GameGlobal.productCount[idx];
+		new MessageSaveConfig();
+		new MessageUpdateCarrot(idx);
+	}
+	
 	public void UpdateCarrot(){
 		// t grows at half real time, so the count-up takes 2 seconds; from 100 to 200, one second
 		// in shows 150.

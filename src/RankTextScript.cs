@@ -170,6 +170,28 @@ public partial class RankTextScript : MonoBehaviour {
             }
     }
 
+    /// <summary>
+    /// Rank 0 is no rank: the label and the infinity sign. Any other rank shows the label and its
+    /// digits, enlarging those that changed since the rank shown before.
+    /// </summary>
+    public virtual void SetRank(int rank) {
+        string old_str = val_str ?? "";
+        curRank = rank;
+        rankTextSprite.hidden = false;
+        infinitySprite.hidden = rank != 0;
+        val_str = rank == 0 ? "" : rank.ToString();
+        int i;
+        for (i = 0; i < RankCount.Length; i++) {
+            numberSprite[i].hidden = i >= val_str.Length;
+            if (numberSprite[i].hidden) continue;
+            numberSprite[i].lowerLeftUV = numberUV[val_str[i] - '0'];
+            if (i >= old_str.Length || old_str[i] != val_str[i]) {
+                scaleTemp = scaleValue * 1.5f;
+                RankCount[i].localScale = new Vector3(scaleTemp, scaleTemp, RankCount[i].localScale.z);
+            }
+        }
+    }
+
     public virtual void _SetDisable() {
         rankTextSprite.hidden = true;
         infinitySprite.hidden = true;

@@ -1,0 +1,12 @@
+public enum CharaAnim {
+	Idle1,
+	Up,
+	Damage,
+	SpeedUp,
+	SpeedDown,
+	MachineGun,
+	Missile,
+	Laser,
+	Vaccum,
+	Eat
+}

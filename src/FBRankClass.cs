@@ -1,0 +1,5 @@
+public class FBRankClass {
+	public string id;
+	public string name;
+	public int score;
+}

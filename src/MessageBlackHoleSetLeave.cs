@@ -1,0 +1,5 @@
+public class MessageBlackHoleSetLeave : Message {
+	public MessageBlackHoleSetLeave() : base("player", "BlackHoleSetLeave") {
+		Send();
+	}
+}

@@ -1,0 +1,5 @@
+public class MessageCharacterBuy : Message {
+	public MessageCharacterBuy() : base("CharacterBuy", "CharacterBuy") {
+		Send();
+	}
+}

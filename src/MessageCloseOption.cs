@@ -1,0 +1,5 @@
+public class MessageCloseOption : Message {
+	public MessageCloseOption() : base("option", "CloseOption") {
+		Send();
+	}
+}

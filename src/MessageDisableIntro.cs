@@ -1,0 +1,5 @@
+public class MessageDisableIntro : Message {
+	public MessageDisableIntro() : base("intro", "DisableIntro") {
+		Send();
+	}
+}

@@ -1,0 +1,5 @@
+public class MessageMultiplySetLeave : Message {
+	public MessageMultiplySetLeave() : base("player", "MultiplySetLeave") {
+		Send();
+	}
+}

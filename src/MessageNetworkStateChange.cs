@@ -1,0 +1,5 @@
+public class MessageNetworkStateChange : Message {
+	public MessageNetworkStateChange() : base("network", "NetworkStateChange") {
+		Send();
+	}
+}

@@ -1,0 +1,5 @@
+public class MessageOpenIAP : Message {
+	public MessageOpenIAP() : base("OpenIAP", "OpenIAP") {
+		Send();
+	}
+}

@@ -1,0 +1,5 @@
+public class MessageOpenWebServer : Message {
+	public MessageOpenWebServer() : base("option", "OpenWebServer") {
+		Send();
+	}
+}

@@ -1,0 +1,5 @@
+public class MessagePostTwitter : Message {
+	public MessagePostTwitter() : base("twitter", "PostTwitter") {
+		Send();
+	}
+}

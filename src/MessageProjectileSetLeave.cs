@@ -1,0 +1,5 @@
+public class MessageProjectileSetLeave : Message {
+	public MessageProjectileSetLeave() : base("player", "ProjectileSetLeave") {
+		Send();
+	}
+}

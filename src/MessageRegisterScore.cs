@@ -1,0 +1,5 @@
+public class MessageRegisterScore : Message {
+	public MessageRegisterScore() : base("option", "RegisterScore") {
+		Send();
+	}
+}

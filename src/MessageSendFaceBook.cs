@@ -1,0 +1,5 @@
+public class MessageSendFaceBook : Message {
+	public MessageSendFaceBook() : base("option", "SendFaceBook") {
+		Send();
+	}
+}

@@ -1,0 +1,5 @@
+public class MessageShieldSetLeave : Message {
+	public MessageShieldSetLeave() : base("player", "ShieldSetLeave") {
+		Send();
+	}
+}

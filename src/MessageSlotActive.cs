@@ -1,0 +1,5 @@
+public class MessageSlotActive : Message {
+	public MessageSlotActive() : base("SlotActive", "SlotActive") {
+		Send();
+	}
+}

@@ -1,0 +1,5 @@
+public class MessageSoundUpdate : Message {
+	public MessageSoundUpdate() : base("sound", "SoundUpdate") {
+		Send();
+	}
+}

@@ -1,0 +1,5 @@
+public class MessageThemeBuy : Message {
+	public MessageThemeBuy() : base("ThemeBuy", "ThemeBuy") {
+		Send();
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A treasure chest moves and shows like any bonus item.
+/// </summary>
+[System.Serializable]
+public class TreasureScript : BonusScript {
+}

@@ -1,0 +1,291 @@
+// Stand-in for the Unity engine: the player's frame loop, coroutines, Invoke, SendMessage, the log,
+// and the host's surface (run frames, input, the screen's contents, the level asked for).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static partial class Host
+    {
+        internal class Pending { public MonoBehaviour owner; public string method; public float due; }
+
+        internal static List<GameObject> objects = new List<GameObject>();
+        internal static List<Behaviour> newBehaviours = new List<Behaviour>();
+        internal static List<Coroutine> coroutines = new List<Coroutine>();
+        internal static List<Pending> invokes = new List<Pending>();
+        internal static List<Object> toDestroy = new List<Object>();
+        internal static HashSet<(Collider, Collider)> overlaps = new HashSet<(Collider, Collider)>();
+        static float fixedAccumulator;
+
+        /// <summary>Every line the engine and the scripts logged, in order.</summary>
+        public static readonly List<string> Log = new List<string>();
+        public static event Action<string> Logged;
+        /// <summary>What OnGUI drew in the last frame, one line an item.</summary>
+        public static List<string> Drawn = new List<string>();
+        /// <summary>The scene that Application.LoadLevel asked for last, or null.</summary>
+        public static string LevelAsked;
+        public static float FrameLength = 0.02f;
+
+        internal static void Write(string line)
+        {
+            Log.Add(line);
+            Logged?.Invoke(line);
+        }
+
+        /// <summary>Empties the scene, as a level load does; time since level load starts again.</summary>
+        public static void ClearScene()
+        {
+            foreach (GameObject g in objects.ToList()) DestroyNow(g);
+            objects.Clear(); newBehaviours.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); overlaps.Clear();
+            Drawn = new List<string>();
+            LevelAsked = null;
+            Time.timeSinceLevelLoad = 0;
+            Input.Clear();
+        }
+
+        /// <summary>Takes a built object out of the scene, to serve as a prefab for Instantiate.</summary>
+        public static GameObject MakePrefab(GameObject go)
+        {
+            foreach (GameObject g in go.Tree())
+            {
+                objects.Remove(g);
+                g.prefab = true;
+                newBehaviours.RemoveAll(b => b.gameObject == g);
+            }
+            return go;
+        }
+
+        public static void Run(float seconds)
+        {
+            int frames = Math.Max(1, (int)Math.Round(seconds / FrameLength));
+            for (int i = 0; i < frames; i++) Frame();
+        }
+
+        public static void Frame()
+        {
+            Time.unscaledDeltaTime = FrameLength;
+            Time.deltaTime = FrameLength * Time.timeScale;
+            Time.time += Time.deltaTime;
+            Time.timeSinceLevelLoad += Time.deltaTime;
+
+            StartNew();
+
+            fixedAccumulator += Time.deltaTime;
+            float frameDelta = Time.deltaTime;
+            while (fixedAccumulator >= Time.fixedDeltaTime - 1e-5f)
+            {
+                fixedAccumulator -= Time.fixedDeltaTime;
+                Time.deltaTime = Time.fixedDeltaTime;
+                foreach (Behaviour b in Running()) Call(b, "FixedUpdate", null, false);
+                Physics.Step();
+            }
+            Time.deltaTime = frameDelta;
+
+            foreach (Behaviour b in Running()) Call(b, "Update", null, false);
+
+            foreach (Pending p in invokes.Where(p => p.due <= Time.time).ToList())
+            {
+                invokes.Remove(p);
+                if (p.owner) Call(p.owner, p.method, null, false);
+            }
+            foreach (Coroutine co in coroutines.ToList())
+                if (!co.owner) coroutines.Remove(co); else co.Step();
+
+            GUI.Frame(Running().Where(b => Method(b.GetType(), "OnGUI") != null).OrderBy(b => b.guiDepth).ToList());
+
+            foreach (Object o in toDestroy.ToList()) DestroyNow(o);
+            toDestroy.Clear();
+            Input.EndFrame();
+        }
+
+        static void StartNew()
+        {
+            while (true)
+            {
+                List<Behaviour> fresh = newBehaviours.Where(b => !b.awoken && !b.destroyed).ToList();
+                foreach (Behaviour b in fresh) { b.awoken = true; Call(b, "Awake", null, false); }
+                List<Behaviour> toStart = newBehaviours.Where(b => b.awoken && !b.started && b.enabled && !b.destroyed).ToList();
+                if (toStart.Count == 0 && fresh.Count == 0) break;
+                foreach (Behaviour b in toStart) { b.started = true; newBehaviours.Remove(b); Call(b, "Start", null, false); }
+            }
+        }
+
+        static List<Behaviour> Running()
+        {
+            return SceneComponents().OfType<Behaviour>().Where(b => b.enabled && b.started).ToList();
+        }
+
+        internal static IEnumerable<Component> SceneComponents()
+        {
+            return objects.Where(g => !g.destroyed).SelectMany(g => g.components).Where(c => !c.destroyed).ToList();
+        }
+
+        static void DestroyNow(Object o)
+        {
+            if (o is GameObject go)
+            {
+                foreach (GameObject g in go.Tree().ToList())
+                {
+                    g.destroyed = true;
+                    foreach (Component c in g.components) c.destroyed = true;
+                    objects.Remove(g);
+                }
+                go.transform.parent = null;
+            }
+            else if (o is Component c)
+            {
+                c.destroyed = true;
+                c.gameObject.components.Remove(c);
+            }
+            else o.destroyed = true;
+        }
+
+        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+
+        internal static MethodInfo Method(Type t, string name)
+        {
+            if (!methods.TryGetValue((t, name), out MethodInfo m))
+            {
+                m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .Where(x => x.Name == name && x.GetParameters().Length <= 1 && x.DeclaringType != typeof(Component) && x.DeclaringType != typeof(GameObject))
+                    .OrderByDescending(x => x.GetParameters().Length).FirstOrDefault();
+                methods[(t, name)] = m;
+            }
+            return m;
+        }
+
+        /// <summary>
+        /// Calls a script's method by name, with the argument where it takes one; an IEnumerator that it
+        /// returns runs as a coroutine. An exception is logged, as the player's console would, and the frame goes on.
+        /// </summary>
+        internal static bool Call(Behaviour b, string name, object arg, bool passArg)
+        {
+            MethodInfo m = Method(b.GetType(), name);
+            if (m == null) return false;
+            try
+            {
+                object result = m.Invoke(b, m.GetParameters().Length == 1 ? new[] { passArg ? arg : null } : null);
+                if (result is IEnumerator e && b is MonoBehaviour mb) mb.StartCoroutine(e);
+            }
+            catch (TargetInvocationException ex)
+            {
+                Debug.LogError("Exception in " + b.GetType().Name + "." + name + ": " + ex.InnerException);
+            }
+            return true;
+        }
+
+        // Input from the host, in GUI coordinates (from the top left).
+        public static void MouseMove(float x, float y) { Input.mouseGui = new Vector2(x, y); }
+        public static void MouseDown(float x, float y) { MouseMove(x, y); Input.buttonHeld = true; Input.buttonDown = true; Input.pressGui = Input.mouseGui; }
+        public static void MouseUp(float x, float y) { MouseMove(x, y); Input.buttonHeld = false; Input.buttonUp = true; }
+        public static void KeyDown(string key) { Input.keysHeld.Add(key); Input.keysDown.Add(key); }
+        public static void KeyUp(string key) { Input.keysHeld.Remove(key); }
+        public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
+
+        /// <summary>A click: pressed in one frame, released in the next.</summary>
+        public static void Click(float x, float y)
+        {
+            MouseDown(x, y); Frame();
+            MouseUp(x, y); Frame();
+        }
+
+        /// <summary>A key pressed for one frame.</summary>
+        public static void Key(string key)
+        {
+            KeyDown(key); Frame();
+            KeyUp(key);
+        }
+    }
+
+    public sealed class Coroutine
+    {
+        internal readonly MonoBehaviour owner;
+        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        object waitFor;
+        float until;
+        internal bool done;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
+
+        internal void Step()
+        {
+            if (waitFor is WaitForSeconds && Time.time < until) return;
+            if (waitFor is WWW www) www.Wait();
+            if (waitFor is Coroutine inner && !inner.done) return;
+            waitFor = null;
+            while (stack.Count > 0)
+            {
+                bool more;
+                try { more = stack.Peek().MoveNext(); }
+                catch (Exception ex) { Debug.LogError("Exception in coroutine of " + owner.GetType().Name + ": " + ex); more = false; stack.Clear(); break; }
+                if (!more) { stack.Pop(); continue; }
+                object current = stack.Peek().Current;
+                if (current is IEnumerator nested) { stack.Push(nested); continue; }
+                waitFor = current;
+                if (current is WaitForSeconds w) until = Time.time + w.seconds;
+                return;
+            }
+            done = true;
+            Host.coroutines.Remove(this);
+        }
+    }
+
+    public sealed class WaitForSeconds
+    {
+        internal readonly float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public static class Time
+    {
+        public static float deltaTime;
+        public static float time;
+        public static float timeScale = 1;
+        public static float timeSinceLevelLoad;
+        public static float fixedDeltaTime = 0.02f;
+        internal static float unscaledDeltaTime;
+        public static float smoothDeltaTime { get { return deltaTime; } }
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) { Host.Write(message?.ToString()); }
+        public static void LogError(object message) { Host.Write("ERROR " + message); }
+    }
+
+    public enum RuntimePlatform { OSXPlayer, WindowsPlayer, OSXDashboardPlayer, WindowsWebPlayer, IPhonePlayer, Android }
+
+    public static class Application
+    {
+        public static RuntimePlatform platform = RuntimePlatform.WindowsPlayer;
+
+        public static void LoadLevel(string name)
+        {
+            Host.LevelAsked = name;
+            Host.Write("LoadLevel " + name);
+        }
+
+        public static void OpenURL(string url) { Host.Write("OpenURL " + url); }
+    }
+}
+
+namespace UnityScript.Lang
+{
+    /// <summary>UnityScript's dynamic array: only what converts it to a built-in array.</summary>
+    public class Array
+    {
+        readonly object[] items;
+        public Array(int length) { items = new object[length]; }
+
+        public System.Array ToBuiltin(System.Type type)
+        {
+            System.Array result = System.Array.CreateInstance(type, items.Length);
+            for (int i = 0; i < items.Length; i++)
+                if (items[i] != null) result.SetValue(items[i], i);
+            return result;
+        }
+    }
+}
