@@ -24,6 +24,12 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefs);
             Config.LoadConfig();
             Time.timeScale = 1;
+            GameGlobal.curThemaIdx = 0;
+            GameGlobal.curCharacterIdx = 0;
+            GameGlobal.scoreMultiply = 1;
+            GameGlobal.boosterGage = 0;
+            GameGlobal.boosterCharge = false;
+            GameGlobal.speed = 0;
             UnityEngine.Random.source = new System.Random(1);
             record = line => log.Add((Time.timeSinceLevelLoad, line));
             Host.Logged += record;
@@ -42,7 +48,8 @@ namespace Game.Tests
         protected static GameObject Named(string name) { return Find<Transform>() == null ? null : ((Transform[])UnityEngine.Object.FindObjectsOfType(typeof(Transform))).First(t => t.gameObject.name == name).gameObject; }
         protected float[] Times(string line) { return log.Where(l => l.line.StartsWith(line)).Select(l => l.time).ToArray(); }
         protected bool Logged(string line) { return log.Any(l => l.line.StartsWith(line)); }
-        protected string Screen() { return string.Join("\n", Session.Screen()); }
+        /// <summary>What the next frame draws, after what the last command changed.</summary>
+        protected string Screen() { session.Frame(); return string.Join("\n", Session.Screen()); }
         protected void ClearLog() { log.Clear(); }
     }
 }
