@@ -183,6 +183,8 @@ namespace Player
             option.rank.score = new int[1];
             option.ShopToggleIdx = new bool[3];
             option.shopSlotBG = Tex("ShopSlotBG");
+            option.GuiStyleRank_FBBg.normal.background = Tex("FBRow");
+            option.GuiStyleRank_FBBg_Me.normal.background = Tex("FBRowMe");
             option.shopItemTexture = ItemTextures();
             // Ordered by ShopItemType: the refund reads the entry at the slot type's number.
             option.shopItemList = new[]

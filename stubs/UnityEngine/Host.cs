@@ -179,7 +179,8 @@ namespace UnityEngine
 
         // Input from the host, in GUI coordinates (from the top left).
         public static void MouseMove(float x, float y) { Input.mouseGui = new Vector2(x, y); }
-        public static void MouseDown(float x, float y) { MouseMove(x, y); Input.buttonHeld = true; Input.buttonDown = true; Input.pressGui = Input.mouseGui; }
+        // The mouse is moved there first, then pressed: the press itself moves nothing.
+        public static void MouseDown(float x, float y) { MouseMove(x, y); Input.lastMouseGui = Input.mouseGui; Input.buttonHeld = true; Input.buttonDown = true; Input.pressGui = Input.mouseGui; }
         public static void MouseUp(float x, float y) { MouseMove(x, y); Input.buttonHeld = false; Input.buttonUp = true; }
         public static void KeyDown(string key) { Input.keysHeld.Add(key); Input.keysDown.Add(key); }
         public static void KeyUp(string key) { Input.keysHeld.Remove(key); }
