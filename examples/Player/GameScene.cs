@@ -120,12 +120,13 @@ namespace Player
 
             // The field: what the rocket meets, in the order it meets it.
             Transform carrot = Host.MakePrefab(Mover<BonusScript>("Carrot", "BonusItem_Carrot", 0, 0, 1)).transform;
-            for (int i = 0; i < 3; i++) Mover<BonusScript>("Carrot" + i, "BonusItem_Carrot", 2 + i * 1.5f, 5.5f, 1);
-            Mover<TreasureScript>("Chest", "Item", 9, 5.5f, 1.5f);
-            GameObject bigCandy = Mover<BonusScript>("BigCandy", "BigCandy", 13, 5.5f, 1.5f);
-            Mover<BonusScript>("Warning0", "Warning", 17, 5.5f, 2);
-            Mover<BonusScript>("Warning1", "Warning", 17.5f, 5.5f, 2);
-            GameObject wall = Mover<ObstacleScript>("Wall", "Wall", 24, 0, 4);
+            // They lie along the bottom edge, where the rocket rests when nothing holds it up.
+            for (int i = 0; i < 3; i++) Mover<BonusScript>("Carrot" + i, "BonusItem_Carrot", 8 + i * 1.5f, -5.18f, 1);
+            Mover<TreasureScript>("Chest", "Item", 15, -5.18f, 1.5f);
+            GameObject bigCandy = Mover<BonusScript>("BigCandy", "BigCandy", 19, -5.18f, 1.5f);
+            Mover<BonusScript>("Warning0", "Warning", 23, -5.18f, 2);
+            Mover<BonusScript>("Warning1", "Warning", 23.5f, -5.18f, 2);
+            GameObject wall = Mover<ObstacleScript>("Wall", "Wall", 30, 0, 4);
             Get<Collider>(wall).size = new Vector3(2, 30, 10);
             Get<ObstacleScript>(wall).hitPoint = 100000;
 

@@ -9,7 +9,8 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name = "";
+        string objectName = "";
+        public virtual string name { get { return objectName; } set { objectName = value; } }
         internal bool destroyed;
 
         public static implicit operator bool(Object o) { return o != null && !o.destroyed; }
@@ -65,7 +66,6 @@ namespace UnityEngine
         internal void Attach(Component c)
         {
             c.gameObject = this;
-            c.name = name;
             components.Add(c);
             if (c is Behaviour b && !prefab) Host.newBehaviours.Add(b);
         }
@@ -131,6 +131,7 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject;
+        public override string name { get { return gameObject != null ? gameObject.name : base.name; } set { gameObject.name = value; } }
         public Transform transform { get { return gameObject.transform; } }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public Renderer renderer { get { return (Renderer)gameObject.GetComponent(typeof(Renderer)); } }
