@@ -60,7 +60,6 @@ public class GameScoreScript : MonoBehaviour {
     /// </summary>
     public virtual void SetScore(int value) {
         val_str = value.ToString().PadLeft(score.Length, '0');
-        if (val_str.Length > score.Length) val_str = val_str.Substring(val_str.Length - score.Length);
         bool leading = true;
         for (int i = 0; i < score.Length; i++) {
             int digit = val_str[i] - '0';
