@@ -27,6 +27,14 @@ public class ItemScript : MonoBehaviour {
 		itemEnable = false;
 	}
 
+	/// <summary>
+	/// Takes the mark away at once, without what its end would do.
+	/// </summary>
+	public virtual void SetDisable() {
+		itemEnable = false;
+		localTime = 0;
+	}
+
 	public virtual void OnTriggerEnter(Collider other) {
 		if (itemEnable && other.tag == "Obstacle" && ((ObstacleScript)other.GetComponent(typeof(ObstacleScript))).bEnable) {
 			other.SendMessage("SetDamage", 100);

@@ -3,11 +3,6 @@
 /// </summary>
 [System.Serializable]
 public class MultiplyItemScript : ItemScript {
-	public virtual void SetDisable() {
-		itemEnable = false;
-		localTime = 0;
-	}
-
 	public override void SetLeave() {
 		base.SetLeave();
 		GameGlobal.scoreMultiply = 1;

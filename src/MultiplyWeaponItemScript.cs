@@ -10,9 +10,4 @@ public class MultiplyWeaponItemScript : ItemScript {
 		transform.position = pos;
 		localTime = time;
 	}
-
-	public virtual void SetDisable() {
-		itemEnable = false;
-		localTime = 0;
-	}
 }

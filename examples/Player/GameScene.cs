@@ -91,14 +91,7 @@ namespace Player
             go.spriteManager = sprites;
             go.textObject = Obj("GoTextPlane").transform;
 
-            GameObject highScore = Visible("HighScoreText", 0, 3, -2);
-            Host.AddClips(highScore.AddComponent<Animation>(), "HighScoreAnim");
-            HighScoreTextScript text = Script<HighScoreTextScript>(highScore);
-            text.particleIntervalTime = 0.3f;
-            text.particles = new[] { Prefab("HighScoreParticle0"), Prefab("HighScoreParticle1") };
-            text.location_TopLeft = new Vector2(-5, 5);
-            text.location_BottomLight = new Vector2(5, 1);
-            text.audioClip = Clip("HighScoreParticleSound");
+            GameObject highScore = HighScoreText(2);
             GameObject gameOver = Visible("GameOver", 0, 0, -3);
             Get<Renderer>(gameOver).enabled = false;
             gameOver.AddComponent<GameOverScript>().highScoreText = highScore.transform;

@@ -77,18 +77,25 @@ namespace Player
             return Enumerable.Range(0, 21).Select(i => Tex("Item_" + (ItemType)i)).ToArray();
         }
 
-        static void TestScene()
+        /// <summary>The high-score text with its animation, particles and sound.</summary>
+        static GameObject HighScoreText(int particles)
         {
-            Script<BoosterReadyTestScript>(Obj("BoosterReadyTest", -9, 3)).damageSparkPrefab = Prefab("BoosterReadySpark");
-
             GameObject highScore = Visible("HighScoreText", 0, 3, -2);
             Host.AddClips(highScore.AddComponent<Animation>(), "HighScoreAnim");
             HighScoreTextScript text = Script<HighScoreTextScript>(highScore);
             text.particleIntervalTime = 0.3f;
-            text.particles = new[] { Prefab("HighScoreParticle0"), Prefab("HighScoreParticle1"), Prefab("HighScoreParticle2") };
+            text.particles = Enumerable.Range(0, particles).Select(i => Prefab("HighScoreParticle" + i)).ToArray();
             text.location_TopLeft = new Vector2(-5, 5);
             text.location_BottomLight = new Vector2(5, 1);
             text.audioClip = Clip("HighScoreParticleSound");
+            return highScore;
+        }
+
+        static void TestScene()
+        {
+            Script<BoosterReadyTestScript>(Obj("BoosterReadyTest", -9, 3)).damageSparkPrefab = Prefab("BoosterReadySpark");
+
+            GameObject highScore = HighScoreText(3);
             Script<HighScoreTestScript>(Obj("HighScoreTest")).@object = highScore.transform;
 
             ItemEffectTestScript items = Script<ItemEffectTestScript>(Obj("ItemEffectTest", 0, -3));

@@ -58,15 +58,8 @@ namespace UnityEngine
             return go;
         }
 
-        public static void Run(float seconds)
-        {
-            int frames = Math.Max(1, (int)Math.Round(seconds / FrameLength));
-            for (int i = 0; i < frames; i++) Frame();
-        }
-
         public static void Frame()
         {
-            Time.unscaledDeltaTime = FrameLength;
             Time.deltaTime = FrameLength * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.timeSinceLevelLoad += Time.deltaTime;
@@ -185,20 +178,6 @@ namespace UnityEngine
         public static void KeyDown(string key) { Input.keysHeld.Add(key); Input.keysDown.Add(key); }
         public static void KeyUp(string key) { Input.keysHeld.Remove(key); }
         public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
-
-        /// <summary>A click: pressed in one frame, released in the next.</summary>
-        public static void Click(float x, float y)
-        {
-            MouseDown(x, y); Frame();
-            MouseUp(x, y); Frame();
-        }
-
-        /// <summary>A key pressed for one frame.</summary>
-        public static void Key(string key)
-        {
-            KeyDown(key); Frame();
-            KeyUp(key);
-        }
     }
 
     public sealed class Coroutine
@@ -207,7 +186,6 @@ namespace UnityEngine
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         object waitFor;
         float until;
-        internal bool done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 
@@ -215,7 +193,6 @@ namespace UnityEngine
         {
             if (waitFor is WaitForSeconds && Time.time < until) return;
             if (waitFor is WWW www) www.Wait();
-            if (waitFor is Coroutine inner && !inner.done) return;
             waitFor = null;
             while (stack.Count > 0)
             {
@@ -229,7 +206,6 @@ namespace UnityEngine
                 if (current is WaitForSeconds w) until = Time.time + w.seconds;
                 return;
             }
-            done = true;
             Host.coroutines.Remove(this);
         }
     }
@@ -247,7 +223,6 @@ namespace UnityEngine
         public static float timeScale = 1;
         public static float timeSinceLevelLoad;
         public static float fixedDeltaTime = 0.02f;
-        internal static float unscaledDeltaTime;
         public static float smoothDeltaTime { get { return deltaTime; } }
     }
 

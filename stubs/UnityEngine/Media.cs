@@ -43,7 +43,7 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material sharedMaterial = new Material();
-        public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
+        public Material material { get { return sharedMaterial; } }
     }
 
     public class Collider : Component

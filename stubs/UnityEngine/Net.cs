@@ -22,7 +22,7 @@ namespace UnityEngine
         readonly Task<byte[]> request;
         byte[] bytes;
         public string error;
-        public string url;
+        readonly string url;
 
         public WWW(string url) : this(url, null) { }
 
@@ -58,7 +58,6 @@ namespace UnityEngine
             catch (Exception ex) { error = ex.InnerException?.Message ?? ex.Message; }
         }
 
-        public bool isDone { get { return request == null || request.IsCompleted; } }
         public string text { get { Wait(); return bytes != null ? System.Text.Encoding.UTF8.GetString(bytes) : ""; } }
 
         public Texture2D texture

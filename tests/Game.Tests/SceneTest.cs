@@ -45,7 +45,7 @@ namespace Game.Tests
         protected void Play(string scene) { session.Load(scene); }
         protected void Do(params string[] commands) { foreach (string c in commands) session.Execute(c); }
         protected static T Find<T>() where T : UnityEngine.Object { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
-        protected static GameObject Named(string name) { return Find<Transform>() == null ? null : ((Transform[])UnityEngine.Object.FindObjectsOfType(typeof(Transform))).First(t => t.gameObject.name == name).gameObject; }
+        protected static GameObject Named(string name) { return ((Transform[])UnityEngine.Object.FindObjectsOfType(typeof(Transform))).First(t => t.gameObject.name == name).gameObject; }
         protected float[] Times(string line) { return log.Where(l => l.line.StartsWith(line)).Select(l => l.time).ToArray(); }
         protected bool Logged(string line) { return log.Any(l => l.line.StartsWith(line)); }
         /// <summary>What the next frame draws, after what the last command changed.</summary>
