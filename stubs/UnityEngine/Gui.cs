@@ -131,12 +131,11 @@ namespace UnityEngine
     [System.Serializable]
     public class GUIStyle
     {
-        public string name = "";
         public GUIStyleState normal = new GUIStyleState();
         public RectOffset padding = new RectOffset(0, 0, 0, 0);
         public TextAnchor alignment;
 
-        public static implicit operator GUIStyle(string name) { return new GUIStyle { name = name }; }
+        public static implicit operator GUIStyle(string name) { return new GUIStyle(); }
     }
 
     public class RectOffset
@@ -182,7 +181,7 @@ namespace UnityEngine
         public static bool fullScreen;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Moved = 1 }
 
     public struct Touch
     {

@@ -20,8 +20,7 @@ namespace UnityEngine
         internal static HashSet<(Collider, Collider)> overlaps = new HashSet<(Collider, Collider)>();
         static float fixedAccumulator;
 
-        /// <summary>Every line the engine and the scripts logged, in order.</summary>
-        public static readonly List<string> Log = new List<string>();
+        /// <summary>Every line the engine and the scripts log, as it is logged.</summary>
         public static event Action<string> Logged;
         /// <summary>What OnGUI drew in the last frame, one line an item.</summary>
         public static List<string> Drawn = new List<string>();
@@ -31,7 +30,6 @@ namespace UnityEngine
 
         internal static void Write(string line)
         {
-            Log.Add(line);
             Logged?.Invoke(line);
         }
 
@@ -77,6 +75,8 @@ namespace UnityEngine
             }
             Time.deltaTime = frameDelta;
 
+            // A coroutine started from here on has taken its first step; it resumes next frame.
+            List<Coroutine> resuming = coroutines.ToList();
             foreach (Behaviour b in Running()) Call(b, "Update", null, false);
 
             foreach (Pending p in invokes.Where(p => p.due <= Time.time).ToList())
@@ -84,7 +84,7 @@ namespace UnityEngine
                 invokes.Remove(p);
                 if (p.owner) Call(p.owner, p.method, null, false);
             }
-            foreach (Coroutine co in coroutines.ToList())
+            foreach (Coroutine co in resuming)
                 if (!co.owner) coroutines.Remove(co); else co.Step();
 
             GUI.Frame(Running().Where(b => Method(b.GetType(), "OnGUI") != null).OrderBy(b => b.guiDepth).ToList());
@@ -177,33 +177,29 @@ namespace UnityEngine
         public static void MouseUp(float x, float y) { MouseMove(x, y); Input.buttonHeld = false; Input.buttonUp = true; }
         public static void KeyDown(string key) { Input.keysHeld.Add(key); Input.keysDown.Add(key); }
         public static void KeyUp(string key) { Input.keysHeld.Remove(key); }
-        public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
     }
 
     public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
-        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        readonly IEnumerator routine;
         object waitFor;
         float until;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; this.routine = routine; }
 
         internal void Step()
         {
             if (waitFor is WaitForSeconds && Time.time < until) return;
             if (waitFor is WWW www) www.Wait();
             waitFor = null;
-            while (stack.Count > 0)
+            bool more;
+            try { more = routine.MoveNext(); }
+            catch (Exception ex) { Debug.LogError("Exception in coroutine of " + owner.GetType().Name + ": " + ex); more = false; }
+            if (more)
             {
-                bool more;
-                try { more = stack.Peek().MoveNext(); }
-                catch (Exception ex) { Debug.LogError("Exception in coroutine of " + owner.GetType().Name + ": " + ex); more = false; stack.Clear(); break; }
-                if (!more) { stack.Pop(); continue; }
-                object current = stack.Peek().Current;
-                if (current is IEnumerator nested) { stack.Push(nested); continue; }
-                waitFor = current;
-                if (current is WaitForSeconds w) until = Time.time + w.seconds;
+                waitFor = routine.Current;
+                if (waitFor is WaitForSeconds w) until = Time.time + w.seconds;
                 return;
             }
             Host.coroutines.Remove(this);

@@ -70,7 +70,7 @@ namespace UnityEngine
         public static Camera main { get { return (Camera)Object.FindObjectOfType(typeof(Camera)); } }
     }
 
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2, ClampForever = 8 }
+    public enum WrapMode { Once = 1, Loop = 2, ClampForever = 8 }
 
     public class AnimationState
     {
