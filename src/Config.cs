@@ -69,7 +69,12 @@ public static class Config {
 		isFullScreen = PlayerPrefs.GetInt("isFullScreen", 0) == 1;
 		enableNetwork = PlayerPrefs.GetInt("enableNetwork", 0) == 1;
 		// The device's id for the web rank is made once and kept.
-		MACAddress = PlayerPrefs.GetString("MACAddress", Guid.NewGuid().ToString("N"));
+		MACAddress = PlayerPrefs.GetString("MACAddress", "");
+		if (MACAddress == "") {
+			MACAddress = Guid.NewGuid().ToString("N");
+			PlayerPrefs.SetString("MACAddress", MACAddress);
+			PlayerPrefs.Save();
+		}
 		sound.isBGM = PlayerPrefs.GetInt("isBGM", 1) == 1;
 		sound.isSE = PlayerPrefs.GetInt("isSE", 1) == 1;
 		sound.soundVolume = PlayerPrefs.GetFloat("soundVolume", 1.0f);

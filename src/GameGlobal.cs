@@ -5,7 +5,7 @@ public static class GameGlobal {
 	public static int curThemaIdx = 0;
 	public static int curCharacterIdx = 0;
 	// Carrots that each of the three store products gives.
-	public static int[] productCount = new int[3];
+	public static int[] productCount = new int[] { 100, 250, 500 };
 	public static float maxHPGage = 100;
 	public static float boosterGage = 0;
 	public static bool boosterCharge = false;

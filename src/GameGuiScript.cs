@@ -25,14 +25,17 @@ public class GameGuiScript : MonoBehaviour {
 	bool boosting;
 	RocketControlScript rocket;
 	GameScoreScript gameScore;
+	RankTextScript rankText;
 	BoosterColliderScript boosterCollider;
 
 	public virtual void Start() {
 		rocket = (RocketControlScript)FindObjectOfType(typeof(RocketControlScript));
 		gameScore = (GameScoreScript)FindObjectOfType(typeof(GameScoreScript));
+		rankText = (RankTextScript)FindObjectOfType(typeof(RankTextScript));
 		boosterCollider = (BoosterColliderScript)FindObjectOfType(typeof(BoosterColliderScript));
 		if (boosterCollider) boosterCollider.enabled = false;
 		GameGlobal.scoreMultiply = 1;
+		GameGlobal.speed = 0;
 	}
 
 	public virtual void Update() {
@@ -43,8 +46,8 @@ public class GameGuiScript : MonoBehaviour {
 				comboCount = 0;
 			}
 		}
-		// The booster charge item fills the gauge at once.
-		if (GameGlobal.boosterCharge) {
+		// The booster charge item fills the gauge once the rocket has control.
+		if (GameGlobal.boosterCharge && rocket.property.canControl) {
 			GameGlobal.boosterCharge = false;
 			ChargeBooster(boosterFull);
 		}
@@ -81,6 +84,7 @@ public class GameGuiScript : MonoBehaviour {
 	public virtual void BonusScoreEnable(Vector3 pos, int bonus) {
 		score += bonus;
 		gameScore.SetScore(score);
+		rankText.SetScore(score);
 		if (score > Config.score.scoreArray[0]) bHighScore = true;
 	}
 

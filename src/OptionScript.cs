@@ -109,7 +109,7 @@ public class OptionScript : MonoBehaviour {
         
         SetEnable(false);
 
-        slotItemScale = new float[3];
+        slotItemScale = new float[Config.slot.Length];
         FacebookBinding.init("YOUR_FACEBOOK_APP_ID");
     }
 

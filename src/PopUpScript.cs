@@ -15,8 +15,8 @@ public class PopUpScript : MonoBehaviour {
 	public GUIStyle GuiStyleOKButton;
 
 	static readonly Dictionary<string, string> texts = new Dictionary<string, string> {
-		{ "GAMEMENU_THEME_ANSWER", "Unlock this theme for {0} carrots?" },
-		{ "GAMEMENU_CHARACTER_ANSWER", "Unlock this character for {0} carrots?" },
+		{ "GAMEMENU_THEME_ANSWER", "Unlock this theme? Price: {0}" },
+		{ "GAMEMENU_CHARACTER_ANSWER", "Unlock this character? Price: {0}" },
 		{ "GAMEMENU_BUY_SLOT", "Open this item slot for {0} carrots?" },
 		{ "GAMEMENU_NEED_CARROT", "Not enough carrots. Buy more carrots?" },
 		{ "GAMEMENU_THEME_INVALID", "This theme is locked." },

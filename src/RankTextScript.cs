@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
 [Serializable]
@@ -33,6 +34,10 @@ public partial class RankTextScript : MonoBehaviour {
 
     int linkingObjectIdx;
     float linkingObjectTime;
+
+    private string rankScoresURL = "http://games.example/html/rank/best.php";
+    int[] heldScores;
+    int roundScore;
 
     public virtual void Start() {
         // This registers for "network" messages. _NetworkStateChange re-reads Config.enableNetwork
@@ -77,6 +82,7 @@ public partial class RankTextScript : MonoBehaviour {
         activateRank = false;
 
         _NetworkStateChange();
+        if (networkState) StartCoroutine(LoadRankScores());
     }
 
     public virtual void _NetworkStateChange() {
@@ -190,6 +196,39 @@ public partial class RankTextScript : MonoBehaviour {
                 RankCount[i].localScale = new Vector3(scaleTemp, scaleTemp, RankCount[i].localScale.z);
             }
         }
+    }
+
+    /// <summary>
+    /// Asks the game server for the best scores it holds, best first. With them the rank shows;
+    /// a failed request hides it.
+    /// </summary>
+    public virtual IEnumerator LoadRankScores() {
+        WWWForm form = new WWWForm();
+        form.AddField("Gamename", "RocketFly");
+        WWW www = new WWW(rankScoresURL, form);
+        yield return www;
+        if (www.error != null) {
+            SetActivateRank(false);
+        } else {
+            string[] scores = www.text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            heldScores = new int[scores.Length];
+            for (int i = 0; i < scores.Length; i++) heldScores[i] = int.Parse(scores[i]);
+            SetActivateRank(true);
+            SetScore(roundScore);
+        }
+    }
+
+    /// <summary>
+    /// The round's score changed: the rank is one more than the held scores above it, and the next
+    /// rank's score is the lowest of those.
+    /// </summary>
+    public virtual void SetScore(int score) {
+        roundScore = score;
+        if (heldScores == null) return;
+        int above = 0;
+        while (above < heldScores.Length && heldScores[above] > score) above++;
+        SetRank(1 + above);
+        SetNextRankScore(above > 0 ? heldScores[above - 1] : score);
     }
 
     public virtual void _SetDisable() {

@@ -1,5 +1,5 @@
 // GameScene: the rocket and everything it finds, the HUD, the item slots, a camera with CameraShake,
-// and a few carrots, a chest, a big candy, two warnings and a wall ahead of the rocket.
+// and a few carrots, a chest, a big candy, two warnings, a wall and a row of carrots ahead of the rocket.
 using System.Linq;
 using UnityEngine;
 
@@ -37,7 +37,7 @@ namespace Player
 
         static Transform Character(int idx)
         {
-            GameObject rabbit = Obj("Rabbit" + idx);
+            GameObject rabbit = Visible("Rabbit" + idx);
             Host.AddClips(rabbit.AddComponent<Animation>(), "idle", "Up", "Damage", "Speed", "Speed Idle", "Machine Gun", "Missile", "Laser");
             Transform root = Obj("RootDummy", 0, 0, 0, rabbit.transform).transform;
             Material material = new Material { name = "RabbitMaterial" + idx };
@@ -122,16 +122,19 @@ namespace Player
             GameObject wall = Mover<ObstacleScript>("Wall", "Wall", 30, 0, 4);
             Get<Collider>(wall).size = new Vector3(2, 30, 10);
             Get<ObstacleScript>(wall).hitPoint = 100000;
+            Get<ObstacleScript>(wall).explosionPrefab = Prefab("WallExplosion");
+            // Past the wall, a row long enough for a 20 combo.
+            for (int i = 0; i < 22; i++) Mover<BonusScript>("RowCarrot" + i, "BonusItem_Carrot", 36 + i, -5.18f, 1);
 
             GameObject meteor = Mover<ObstacleScript>("Meteor", "Obstacle", 0, 0, 1.5f);
             Get<ObstacleScript>(meteor).explosionPrefab = Prefab("MeteorExplosion");
             CreateObstacle create = Obj("CreateObstacle").AddComponent<CreateObstacle>();
             create.obstaclePrefab = Host.MakePrefab(meteor).transform;
-            Get<ObstacleScript>(wall).explosionPrefab = create.obstaclePrefab;
 
             GameGuiScript gui = Obj("GameGUI").AddComponent<GameGuiScript>();
             gui.carrotPrefab = carrot;
             gui.bigCandy = bigCandy.transform;
+            gui.boosterFull = 20;
             MissileSpawnScript missiles = Obj("MissileSpawn").AddComponent<MissileSpawnScript>();
             missiles.projectilePrefabs = new[] { "Missile", "MachineGunBullet", "TripleMissile", "LaserBeam", "VaccumShot" }.Select(Prefab).ToArray();
 

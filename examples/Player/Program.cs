@@ -82,16 +82,29 @@ namespace Player
                 case "screen": foreach (string s in Screen()) output.WriteLine(s); break;
                 case "state": foreach (string s in State()) output.WriteLine(s); break;
                 case "option": new MessageOpenOption(int.Parse(w[1])); Frame(); break;
+                // The main menu's other buttons, sent to the options screen as that menu would.
+                case "facebook": Options().SendMessage("_OpenFaceBook"); Frame(); break;
+                case "twitter": Options().SendMessage("TwitterPost"); Frame(); break;
+                case "mail": Options().SendMessage("EMailUpdate"); Frame(); break;
+                case "friends": new MessageOpenOption(1); Options().recordIdx = 1; Frame(); break;
                 default: output.WriteLine("unknown command " + w[0]); break;
             }
         }
 
-        /// <summary>What was drawn in the last frame: the GUI, the screen textures and texts, the visible sprites.</summary>
+        static OptionScript Options() { return (OptionScript)UnityEngine.Object.FindObjectOfType(typeof(OptionScript)); }
+
+        /// <summary>
+        /// What was drawn in the last frame: the GUI, the screen textures and texts, the visible sprites,
+        /// the objects whose renderer is on, and the main camera.
+        /// </summary>
         public static string[] Screen()
         {
             var sprites = Scenes.SpriteManagers().SelectMany(m => m.sprites).Where(s => !s.hidden)
                 .Select(s => "Sprite " + s.client.name + " uv=" + s.lowerLeftUV + " size=" + new Vector2(s.width, s.height) + " color=" + s.color);
-            return Host.Drawn.Concat(sprites).ToArray();
+            var world = UnityEngine.Object.FindObjectsOfType(typeof(Renderer)).Cast<Renderer>().Where(r => r.enabled)
+                .Select(r => "Object " + r.name + " at " + r.transform.position);
+            var camera = Camera.main ? new[] { "Camera " + Camera.main.name + " at " + Camera.main.transform.position } : new string[0];
+            return Host.Drawn.Concat(sprites).Concat(world).Concat(camera).ToArray();
         }
 
         /// <summary>Config and GameGlobal, a field a line.</summary>

@@ -71,10 +71,14 @@ namespace Player
             Script<PopUpScript>(Obj("PopUp")).buttonClick = Clip("PopupClick");
         }
 
+        /// <summary>Item type numbers run from 0 to 22; 21 and 22 have no name in ItemType.</summary>
+        const int ItemCount = 23;
+        static string ItemName(int type) { return type == 21 ? "SuperMode" : type == 22 ? "TimeMachine" : ((ItemType)type).ToString(); }
+
         /// <summary>Item textures indexed by ItemType's number, named after it.</summary>
         static Texture2D[] ItemTextures()
         {
-            return Enumerable.Range(0, 21).Select(i => Tex("Item_" + (ItemType)i)).ToArray();
+            return Enumerable.Range(0, ItemCount).Select(i => Tex("Item_" + ItemName(i))).ToArray();
         }
 
         /// <summary>The high-score text with its animation, particles and sound.</summary>
@@ -126,19 +130,7 @@ namespace Player
             game.buySuccess = Clip("BuySuccess");
             game.shopThemeList = new[] { 0, 500, 0 }.Select((cost, i) => new ShopThemeClass { themeType = (ShopThemeType)i, cost = cost }).ToArray();
             game.shopCharacterList = new[] { 0, 800, 0 }.Select((cost, i) => new ShopCharacterClass { characterType = (ShopCharacterType)i, cost = cost }).ToArray();
-            game.shopItemList = new[]
-            {
-                ShopItem(ItemType.Missile, 300, 3, "Fires missiles for 12 seconds"),
-                ShopItem(ItemType.Bomb, 500, 2, "Blows up everything ahead"),
-                ShopItem(ItemType.Life, 400, 3, "Gives back 30 life"),
-                ShopItem(ItemType.TripleMissile, 600, 2, "Fires three missiles at once for 12 seconds, at every obstacle ahead"),
-                ShopItem(ItemType.MachineGun, 700, 2, "A machine gun for 12 seconds"),
-                ShopItem(ItemType.Laser, 800, 2, "A laser for 7 seconds"),
-                ShopItem(ItemType.Vaccum, 900, 1, "A vaccum for 15 seconds"),
-                ShopItem(ItemType.BoosterCharge, 1000, 1, "Starts the round with a full booster"),
-                ShopItem(ItemType.HpDouble, 1200, 1, "Doubles your life"),
-                ShopItem(ItemType.ChargeDouble, 1500, 1, "The booster charges faster"),
-            };
+            game.shopItemList = GameMenuShop();
             game.itemTexture = ItemTextures();
             game.themeTexture = Texs("Theme", 3);
             game.characterTexture = Texs("Character", 3);
@@ -155,7 +147,25 @@ namespace Player
             iap.buySuccess = game.buySuccess;
             iap.loadingTextures = Texs("Loading", 5);
             iap.enabled = false;
-            GameGlobal.productCount = new[] { 100, 250, 500 };
+        }
+
+        static ShopItemClass[] GameMenuShop()
+        {
+            return new[]
+            {
+                ShopItem(ItemType.Missile, 300, 3, "Fires missiles for 12 seconds"),
+                ShopItem(ItemType.Bomb, 500, 2, "Blows up everything ahead"),
+                ShopItem(ItemType.Life, 400, 3, "Gives back 30 life"),
+                ShopItem(ItemType.TripleMissile, 600, 2, "Fires three missiles at once for 12 seconds, at every obstacle ahead"),
+                ShopItem(ItemType.MachineGun, 700, 2, "A machine gun for 12 seconds"),
+                ShopItem(ItemType.Laser, 800, 2, "A laser for 7 seconds"),
+                ShopItem(ItemType.Vaccum, 900, 1, "A vaccum for 15 seconds"),
+                ShopItem(ItemType.BoosterCharge, 1000, 1, "Starts the round with a full booster"),
+                ShopItem(ItemType.HpDouble, 1200, 1, "Doubles your life"),
+                ShopItem(ItemType.ChargeDouble, 1500, 1, "The booster charges faster"),
+                ShopItem((ItemType)21, 1800, 1, "Super mode: no damage for 10 seconds"),
+                ShopItem((ItemType)22, 2000, 1, "Time machine: the obstacles come as slowly as at the start"),
+            };
         }
 
         static ShopItemClass ShopItem(ItemType type, int cost, int count, string text)
@@ -193,14 +203,14 @@ namespace Player
             option.GuiStyleRank_FBBg.normal.background = Tex("FBRow");
             option.GuiStyleRank_FBBg_Me.normal.background = Tex("FBRowMe");
             option.shopItemTexture = ItemTextures();
-            // Ordered by ShopItemType: the refund reads the entry at the slot type's number.
-            option.shopItemList = new[]
+            // One entry per type number, in order: the refund reads the entry at the slot type's number.
+            // Items the game menu sells cost the same here.
+            ShopItemClass[] sold = GameMenuShop();
+            option.shopItemList = Enumerable.Range(0, ItemCount).Select(t =>
             {
-                new ShopListClass { itemName = "Missile", itemText = "Missiles for 12 s", cost = 300, count = 3, type = (ShopItemType)ItemType.Missile },
-                new ShopListClass { itemName = "Big Candy", itemText = "A big candy", cost = 200, count = 2, type = (ShopItemType)ItemType.BigCandy },
-                new ShopListClass { itemName = "Bomb", itemText = "Blows up all", cost = 500, count = 2, type = (ShopItemType)ItemType.Bomb },
-                new ShopListClass { itemName = "Life", itemText = "30 life", cost = 400, count = 3, type = (ShopItemType)ItemType.Life },
-            };
+                ShopItemClass item = sold.FirstOrDefault(s => (int)s.type == t) ?? ShopItem((ItemType)t, 200, 2, ItemName(t));
+                return new ShopListClass { itemName = ItemName(t), itemText = item.itemText, cost = item.cost, count = item.count, type = item.type };
+            }).ToArray();
         }
     }
 }

@@ -2,7 +2,8 @@
 //   .../member/info.php       register a device's score: "-1" for a device with no account,
 //                             "1,rank,nick,best" for one with an account, "0" on bad input;
 //   ..._FBRank_insert.php     store a Facebook id's score;
-//   ..._FBRank_Friends.php    the scores of the posted ids, as "count<br>id score<br>...".
+//   ..._FBRank_Friends.php    the scores of the posted ids, as "count<br>id score<br>...";
+//   .../rank/best.php         the devices' best scores, best first, as "500,100,20".
 // Ranks are computed from the scores it was sent. Accounts (device id and nickname) are given to it.
 using System;
 using System.Collections.Generic;
@@ -61,6 +62,7 @@ namespace GameServer
         public string Answer(string path, Dictionary<string, string> form)
         {
             if (path.EndsWith("/member/info.php")) return Register(form);
+            if (path.EndsWith("/rank/best.php")) return string.Join(",", deviceBest.Values.OrderByDescending(v => v));
             if (path.EndsWith("_FBRank_insert.php"))
             {
                 if (!form.TryGetValue("id", out string id) || !form.TryGetValue("score", out string s) || !int.TryParse(s, out int score)) return "0";

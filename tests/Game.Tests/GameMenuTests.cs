@@ -34,7 +34,7 @@ namespace Game.Tests
             Do(ThemeRight);
             Assert.Contains("Label [384,142,50,30] \"500\"", Screen());
             Do(ThemeLock, "wait 0.1");
-            Assert.Contains("Unlock this theme for 500 carrots?", Screen());
+            Assert.Contains("Unlock this theme? Price: 500", Screen());
             Do(Yes, "wait 0.1");
             Assert.Equal(100, Config.carrotCount);
             Assert.True(Config.themeSlot[1]);
@@ -63,7 +63,9 @@ namespace Game.Tests
             Open(900);
             Do(CharacterLeft);
             Assert.Contains("\"FREE\"", Screen());
-            Do(CharacterLock, Yes, "wait 0.1");
+            Do(CharacterLock, "wait 0.1");
+            Assert.Contains("Unlock this character? Price: FREE", Screen());
+            Do(Yes, "wait 0.1");
             Assert.True(Config.characterSlot[2]);
             Assert.Equal(900, Config.carrotCount);
             Do(CharacterLeft, CharacterLock, Yes, "wait 0.1");
@@ -107,11 +109,11 @@ namespace Game.Tests
             Do(PageRight);
             Assert.Contains("tex=Item_Vaccum", Screen());
             Do(PageRight);
-            Assert.Contains("[233,128,41,41] tex=Item_ChargeDouble", Screen());
+            Assert.Contains("[233,128,41,41] tex=Item_TimeMachine", Screen());
             Do(PageRight);
             Assert.Contains("[54,128,41,41] tex=Item_Missile", Screen());
             Do(PageLeft);
-            Assert.Contains("[54,128,41,41] tex=Item_Vaccum", Screen());
+            Assert.Contains("[54,128,41,41] tex=Item_HpDouble", Screen());
 
             Do(PageLeft, PageLeft, "click 253 148", "wait 0.5");
             GUIStyle text = menu.GuiStyleItemText;

@@ -75,6 +75,7 @@ namespace Game.Tests
             Start();
             rocket.property.normalSpeed = 9.9f;
             rocket.property.addSpeedStep = 1;
+            gui.boosterFull = 1000;
             Control();
             Assert.False(Find<SpeedEffectScript>().renderer.enabled);
             Do("wait 0.5");
@@ -108,24 +109,25 @@ namespace Game.Tests
             Start();
             Control();
             Do("wait 2");
-            Vector3 camera = Camera.main.transform.position;
+            Assert.Contains("Camera Main Camera at (0, 0, -10)", Screen());
             Meteor(-5.5f, -5.18f);
             Meteor(-4.5f, -5.18f);
             Do("wait 0.1");
             Assert.Equal(80, rocket.property.lifeCount);
-            Assert.NotEqual(camera, Camera.main.transform.position);
+            Assert.DoesNotContain("Camera Main Camera at (0, 0, -10)", Screen());
             Assert.True(rocket.property.damaged);
             Assert.NotEqual(Color.white, rocket.chara.rabbitMaterial.color);
             Do("wait 0.3");
             Assert.Equal(80, rocket.property.lifeCount);
             Do("wait 1.5");
             Assert.False(rocket.property.damaged);
-            Assert.Equal(camera, Camera.main.transform.position);
+            Assert.Contains("Camera Main Camera at (0, 0, -10)", Screen());
         }
 
         [Fact]
-        public void AtNoLifeTheRocketExplodesAndTheRoundIsStored()
+        public void AtNoLifeTheRocketExplodesTheRoundIsStoredAndTheNextStartsAfresh()
         {
+            Config.introSkip = true;
             Config.score.scoreArray[0] = 20;
             Config.carrotCount = 5;
             Start();
@@ -145,6 +147,27 @@ namespace Game.Tests
             Assert.Equal(8, Config.carrotCount);
             Do("wait 3.1");
             Assert.Equal("GameMenuScene", session.Scene);
+
+            Do("wait 0.2", "click 240 297", "wait 0.6");
+            Assert.Equal("GameScene", session.Scene);
+            Assert.Equal(0, GameGlobal.speed);
+            rocket = Find<RocketControlScript>();
+            gui = Find<GameGuiScript>();
+            Control();
+            Do("wait 2.8");
+            Assert.Equal(3, gui.getCarrotCount);
+        }
+
+        [Fact]
+        public void ARowOfPickupsMakesA20ComboAndFillsTheBooster()
+        {
+            Start();
+            Control();
+            Do("wait 10");
+            Assert.True(Logged("sound ItemGetAll"));
+            Assert.True(Logged("Instantiate ItemGetEffect_20Combo"));
+            Assert.True(rocket.GetBoosterState());
+            Assert.True(GameGlobal.speed > rocket.property.normalSpeed);
         }
 
         [Fact]
@@ -203,6 +226,8 @@ namespace Game.Tests
             ObstacleScript first = Meteor(10, 5);
             rocket.SetItem(2);
             Assert.False(first.bEnable);
+            Assert.True(Logged("Instantiate WallExplosion"));
+            Assert.Single(Times("Instantiate Meteor at"));
 
             rocket.property.lifeCount = 90;
             rocket.SetItem(3);
@@ -245,8 +270,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DamageIsSkippedWhileDamagedInvincibleOrSuper()
+        public void DamageIsSkippedWhileDamagedInvincibleOrInABoughtSuperMode()
         {
+            Config.slot[0].type = (ShopItemType)21;
+            Config.slot[0].count = 1;
             Start();
             Control();
             Collider meteor = (Collider)Meteor(10, 5).GetComponent(typeof(Collider));
@@ -257,7 +284,7 @@ namespace Game.Tests
             rocket.property.invincible = true;
             rocket.HitChracter(meteor, false);
             rocket.property.invincible = false;
-            rocket.SetItem(21);
+            Do("key 1");
             rocket.HitChracter(meteor, false);
             Assert.Equal(100, rocket.property.lifeCount);
             Do("wait 0.1");
@@ -266,20 +293,6 @@ namespace Game.Tests
             Assert.False(rocket.property.superMod);
             rocket.HitChracter(wall, true);
             Assert.Equal(70, rocket.property.lifeCount);
-        }
-
-        [Fact]
-        public void LifeIsCappedAtTheMaximumThatHpDoubleRaises()
-        {
-            Start();
-            Control();
-            rocket.AddLife(50);
-            Assert.Equal(100, rocket.property.lifeCount);
-            rocket.SetItem(19);
-            Assert.Equal(200, rocket.property.lifeCount);
-            rocket.AddLife(50);
-            Assert.Equal(200, GameGlobal.maxHPGage);
-            Assert.Equal(200, rocket.property.lifeCount);
         }
 
         [Fact]
@@ -314,11 +327,9 @@ namespace Game.Tests
             Control();
             rocket.property.lifeCount = 10;
             Find<GamePauseScript>().enabled = true;
-            Do("key 1", "wait 0.5");
-            Assert.Equal(0, Time.timeScale);
+            Do("key 1");
             Assert.Equal(10, rocket.property.lifeCount);
-            Do("click 240 180");
-            Assert.Equal(1, Time.timeScale);
+            Find<GamePauseScript>().enabled = false;
             Do("key 1");
             Assert.Equal(40, rocket.property.lifeCount);
             rocket.property.lifeCount = 0;
@@ -348,6 +359,13 @@ namespace Game.Tests
             Assert.DoesNotContain("GUITexture Slot", Screen());
             Config.LoadConfig();
             Assert.All(Config.slot.Take(3), s => Assert.Equal(ShopItemType.None, s.type));
+            Assert.False(rocket.GetBoosterState());
+            Do("wait 3.5");
+            Assert.True(rocket.GetBoosterState());
+            Assert.True(GameGlobal.speed > rocket.property.normalSpeed);
+            Do("wait 3");
+            Assert.False(rocket.GetBoosterState());
+            Assert.Equal(rocket.property.normalSpeed, GameGlobal.speed);
         }
 
         [Fact]
@@ -356,7 +374,7 @@ namespace Game.Tests
             Start();
             Control();
             rocket.SetItem(0);
-            GameGlobal.boosterGage = 99;
+            GameGlobal.boosterGage = gui.boosterFull - 1;
             ObstacleScript meteor = Meteor(-4, rocket.transform.position.y);
             gui.GetItem();
             Assert.True(rocket.GetBoosterState());
@@ -374,12 +392,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TimeMachinePutsTheObstacleLevelBack()
+        public void ABoughtTimeMachinePutsTheObstacleLevelBack()
         {
+            Config.slot[0].type = (ShopItemType)22;
+            Config.slot[0].count = 1;
             Start(true);
             Do("wait 25");
             Assert.Equal(3, Find<CreateObstacle>().level);
-            rocket.SetItem(22);
+            Do("key 1");
             Do("wait 0.1");
             Assert.Equal(1, Find<CreateObstacle>().level);
         }

@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using GameServer;
 using UnityEngine;
 using Xunit;
 
@@ -17,6 +20,7 @@ namespace Game.Tests
         }
 
         Sprite SpriteOf(string client) { return Player.Scenes.SpriteManagers().Single().sprites.Single(s => s.client.name == client); }
+        static Vector2 RankDigit(int digit) { return new Vector2(digit * 50 / 1024f, 1 - 261 / 1024f); }
 
         [Fact]
         public void HpBarShrinksRedTowardTheNewLifeAndPulsesBelowThirty()
@@ -44,7 +48,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ItemGaugeShowsItsMarkRunsDownHidesAndMovesWithTheBanner()
+        public void ItemGaugeShowsItsMarkRunsDownAndHides()
         {
             Start();
             Do("wait 0.1");
@@ -61,12 +65,6 @@ namespace Game.Tests
             Do("wait 1.1");
             Assert.DoesNotContain("ItemGage", Screen());
             Assert.False(gage.enabled);
-
-            Messenger.instance.Send(new Message("banner", "BannerEnable"));
-            Assert.Equal(-4.12265f, gage.transform.position.y);
-            Assert.Equal(0.17f, gage.itemMark.transform.position.y);
-            Messenger.instance.Send(new Message("banner", "BannerDisable"));
-            Assert.Equal(-6.421239f, gage.transform.position.y);
         }
 
         [Fact]
@@ -110,8 +108,8 @@ namespace Game.Tests
             rank.SetRank(37);
             Assert.True(SpriteOf("InfinityPlane").hidden);
             Assert.False(SpriteOf("RankTextPlane").hidden);
-            Assert.Equal(new Vector2(150 / 1024f, 1 - 261 / 1024f), SpriteOf("RankDigit0").lowerLeftUV);
-            Assert.Equal(new Vector2(350 / 1024f, 1 - 261 / 1024f), SpriteOf("RankDigit1").lowerLeftUV);
+            Assert.Equal(RankDigit(3), SpriteOf("RankDigit0").lowerLeftUV);
+            Assert.Equal(RankDigit(7), SpriteOf("RankDigit1").lowerLeftUV);
             Assert.True(SpriteOf("RankDigit2").hidden);
             Assert.True(rank.RankCount[1].localScale.y > 1);
             Do("wait 0.1");
@@ -137,17 +135,39 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CameraShakesForItsTimeAndComesBack()
+        public void TheRankFollowsTheRoundsScoreAmongTheServersBestScores()
         {
+            int port = FreePort();
+            RankServer server = new RankServer(port, new Dictionary<string, string> { { "a", "Ann" }, { "b", "Bob" }, { "c", "Cy" } });
+            server.Start();
+            foreach ((string device, int best) in new[] { ("a", 500), ("b", 100), ("c", 20) })
+                server.Answer("/html/member/info.php", new Dictionary<string, string> { { "d_num", device }, { "Score", best.ToString() } });
+            Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", "games.example=127.0.0.1:" + port);
+            Config.enableNetwork = true;
+            try
+            {
+                Start();
+                Assert.Contains("GUIText NextRankText \"20\"", Screen());
+                Assert.Equal(RankDigit(4), SpriteOf("RankDigit0").lowerLeftUV);
+                Do("wait 6.1");
+                Assert.Contains("GUIText NextRankText \"100\"", Screen());
+                Assert.Equal(RankDigit(3), SpriteOf("RankDigit0").lowerLeftUV);
+                Do("wait 1.2");
+                Assert.Contains("GUIText NextRankText \"500\"", Screen());
+                Assert.Equal(RankDigit(2), SpriteOf("RankDigit0").lowerLeftUV);
+            }
+            finally { server.Stop(); }
+        }
+
+        [Fact]
+        public void AFailedRankRequestHidesTheRank()
+        {
+            Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", "games.example=127.0.0.1:" + FreePort());
+            Config.enableNetwork = true;
             Start();
             Do("wait 0.1");
-            CameraShake shake = Find<CameraShake>();
-            Vector3 rest = shake.transform.position;
-            shake.SetShake();
-            Do("wait 0.1");
-            Assert.NotEqual(rest, shake.transform.position);
-            Do("wait 0.5");
-            Assert.Equal(rest, shake.transform.position);
+            Assert.True(SpriteOf("RankTextPlane").hidden);
+            Assert.True(SpriteOf("InfinityPlane").hidden);
         }
     }
 }

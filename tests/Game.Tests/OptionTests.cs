@@ -1,9 +1,7 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading.Tasks;
 using GameServer;
 using UnityEngine;
@@ -18,16 +16,6 @@ namespace Game.Tests
         readonly int port = FreePort();
         RankServer server;
         OptionScript option;
-        readonly List<string> network = new List<string>();
-
-        static int FreePort()
-        {
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
 
         void Open(int page, bool withServer = true, params string[] accounts)
         {
@@ -47,24 +35,7 @@ namespace Game.Tests
         public new void Dispose()
         {
             server?.Stop();
-            Environment.SetEnvironmentVariable("UNITY_WWW_HOSTS", null);
-            FacebookBinding.SetLoggedInForTest(false);
             base.Dispose();
-        }
-
-        [Theory]
-        [InlineData(0, "Slider [23,117,251,30]", false)]
-        [InlineData(1, "\"NO RANK DATA\"", false)]
-        [InlineData(2, "tex=HowToPlay0", true)]
-        [InlineData(3, "\"MY CARROTS : 0\"", false)]
-        public void EachPageOpensAndItsCloseReturns(int page, string shown, bool backToSettings)
-        {
-            Open(page, false);
-            Assert.True(option.enabled);
-            Assert.Contains(shown, Screen());
-            Do(Close, "wait 0.1");
-            Assert.Equal(backToSettings, option.enabled);
-            if (backToSettings) Assert.Equal(0, option.optionIdx);
         }
 
         [Fact]
@@ -89,6 +60,8 @@ namespace Game.Tests
             Assert.False(Config.isFullScreen);
             Do("click 403 237", "wait 0.1");
             Assert.Equal(2, option.optionIdx);
+            Do("key escape", Close, "wait 0.1");
+            Assert.False(option.enabled);
         }
 
         public class NetworkProbe : MonoBehaviour
@@ -109,6 +82,9 @@ namespace Game.Tests
             Assert.Contains("tex=HowToPlay0", Screen());
             Do("wait 2.1");
             Assert.DoesNotContain("\"1 / 3\"", Screen());
+            Do(Close, "wait 0.1");
+            Assert.True(option.enabled);
+            Assert.Equal(0, option.optionIdx);
         }
 
         [Fact]
@@ -127,6 +103,8 @@ namespace Game.Tests
             Assert.Equal(1, Config.webScoreInfo.rank);
             Do(OK);
             Assert.Contains("\"No.1\"", Screen());
+            Do(Close, "wait 0.1");
+            Assert.False(option.enabled);
         }
 
         [Fact]
@@ -148,18 +126,6 @@ namespace Game.Tests
             Open(1, false);
             Do("click 331 66", "wait 0.1");
             Assert.Contains("Could not register your score.", Screen());
-        }
-
-        [Fact]
-        public void TheRegisterReplyHasThreeCases()
-        {
-            RankServer rank = new RankServer(port, new Dictionary<string, string> { { "a", "Ann" }, { "b", "Bob" } });
-            string Register(string device, string score) { return rank.Answer("/html/member/info.php", new Dictionary<string, string> { { "d_num", device }, { "Score", score } }); }
-            Assert.Equal("-1", Register("stranger", "10"));
-            Assert.Equal("0", Register("a", "many"));
-            Assert.Equal("1,1,Ann,300", Register("a", "300"));
-            Assert.Equal("1,1,Bob,400", Register("b", "400"));
-            Assert.Equal("1,2,Ann,300", Register("a", "100"));
         }
 
         [Fact]
@@ -192,6 +158,26 @@ namespace Game.Tests
             Config.LoadConfig();
             Assert.True(Config.slot[1].enable);
             Assert.Equal(1000, Config.carrotCount);
+            Do(Close, "wait 0.1");
+            Assert.False(option.enabled);
+        }
+
+        [Fact]
+        public void ShopTakesAFourthSlotAndRefundsAGameMenuItem()
+        {
+            Config.carrotCount = 1000;
+            foreach ((int i, ItemType type) in new[] { (0, ItemType.MachineGun), (1, ItemType.Laser), (2, ItemType.HpDouble) })
+            {
+                Config.slot[i].enable = true;
+                Config.slot[i].type = (ShopItemType)type;
+            }
+            Open(3, false);
+            Do("click 352 310", "wait 0.1", "click 172 131", "wait 0.5");
+            Assert.Equal((ShopItemType)ItemType.Missile, Config.slot[3].type);
+            Do("click 349 132", "wait 0.1");
+            Assert.Equal(ShopItemType.None, Config.slot[0].type);
+            Assert.Equal(1000 - 300 + 700, Config.carrotCount);
+            Assert.False(Logged("ERROR"));
         }
 
         [Fact]
@@ -208,37 +194,40 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FacebookSignsInFirstThenPostsTheBestScore()
+        public void FacebookWithNobodySignedInShowsTheError()
         {
             Open(1, false);
-            Named("Option").SendMessage("_OpenFaceBook");
+            Do("facebook", "wait 0.1");
             Assert.True(Logged("Facebook login: nobody signed in"));
-            FacebookBinding.SetLoggedInForTest(true);
-            Named("Option").SendMessage("_OpenFaceBook");
+            Assert.Contains("Error: nobody signed in to Facebook", Screen());
+        }
+
+        [Fact]
+        public void FacebookSignsInFirstThenPostsTheBestScore()
+        {
+            Environment.SetEnvironmentVariable("FACEBOOK_USER", "me:Me");
+            Open(1, false);
+            Do("facebook", "wait 0.1");
+            Assert.True(Logged("Facebook login: me:Me"));
+            Do("facebook", "wait 0.1");
             Assert.Contains("Post your best score to Facebook?", Screen());
             Do(Yes, "wait 0.1");
-            Assert.Contains("I have just scored 500 points", FacebookBinding.posts.Last());
+            Assert.True(Logged("Facebook post: I have just scored 500 points"));
             Assert.Contains("Posting to Facebook...", Screen());
-            Do(OK);
-            option.FaceBookSendSuccessPopupCall();
+            Do("wait 1");
             Assert.Contains("Your score was posted to Facebook.", Screen());
-            Do(OK);
-            option.ErrorPopupCall("no network");
-            Assert.Contains("Error: no network", Screen());
         }
 
         [Fact]
         public void FriendsScoresAreFetchedSortedAndListedWithThePlayerMarked()
         {
+            Environment.SetEnvironmentVariable("FACEBOOK_USER", "me:Me");
+            Environment.SetEnvironmentVariable("FACEBOOK_FRIENDS", "f1:Ann,f2:Bob");
             Open(1, true);
             server.Answer("/x_FBRank_insert.php", new Dictionary<string, string> { { "id", "f1" }, { "score", "900" } });
             server.Answer("/x_FBRank_insert.php", new Dictionary<string, string> { { "id", "f2" }, { "score", "100" } });
             Config.webScoreInfo.score = 400;
-            option.SetFBUserID("me");
-            option.SetFBUserName("Me");
-            option.StartCoroutine(option.SendFriendRequest(new Hashtable { { "count", 2 }, { "id1", "f1" }, { "name1", "Ann" }, { "id2", "f2" }, { "name2", "Bob" } }));
-            option.recordIdx = 1;
-            Do("wait 0.2");
+            Do("facebook", "friends", "wait 0.2");
             string screen = Screen();
             int ann = screen.IndexOf("\"Ann\""), me = screen.IndexOf("\"Me\""), bob = screen.IndexOf("\"Bob\"");
             Assert.True(ann >= 0 && ann < me && me < bob);
@@ -265,12 +254,10 @@ namespace Game.Tests
             });
             try
             {
+                Environment.SetEnvironmentVariable("FACEBOOK_USER", "me:Me");
+                Environment.SetEnvironmentVariable("FACEBOOK_FRIENDS", "f1:Ann");
                 Open(1, false);
-                option.SetFBUserID("me");
-                option.SetFBUserName("Me");
-                option.StartCoroutine(option.SendFriendRequest(new Hashtable { { "count", 1 }, { "id1", "f1" }, { "name1", "Ann" } }));
-                option.recordIdx = 1;
-                Do("wait 0.2");
+                Do("facebook", "friends", "wait 0.2");
                 string screen = Screen();
                 Assert.Contains("\"Ann\"", screen);
                 Assert.Contains("\"Me\"", screen);
@@ -281,18 +268,25 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TwitterScreenHidesTheOptionsAndSendsTheBestScore()
+        public void TwitterScreenHidesTheOptionsAndSendsTheBestScoreAndMailOpensTheMailer()
         {
             Open(1, false);
-            Named("Option").SendMessage("TwitterPost");
-            Do("wait 0.1");
+            Do("twitter", "wait 0.1");
             Assert.DoesNotContain("OptionScript", Screen());
             Assert.Contains("I have just scored 500 points!", Screen());
             Do("click 140 265", "wait 0.1");
             Assert.True(Logged("Twitter post: I have just scored 500 points!"));
             Assert.Contains("Your score was posted to Twitter.", Screen());
-            option.EMailUpdate();
+            Do("mail");
             Assert.True(Logged("OpenURL mailto:support@games.example"));
+        }
+
+        [Fact]
+        public void TheDeviceIdIsKeptFromItsFirstStart()
+        {
+            string first = Config.MACAddress;
+            Config.LoadConfig();
+            Assert.Equal(first, Config.MACAddress);
         }
     }
 }

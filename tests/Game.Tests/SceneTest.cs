@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -40,6 +42,7 @@ namespace Game.Tests
         {
             Host.Logged -= record;
             File.Delete(prefs);
+            foreach (string setting in new[] { "UNITY_WWW_HOSTS", "FACEBOOK_USER", "FACEBOOK_FRIENDS" }) Environment.SetEnvironmentVariable(setting, null);
         }
 
         protected void Play(string scene) { session.Load(scene); }
@@ -50,6 +53,14 @@ namespace Game.Tests
         protected bool Logged(string line) { return log.Any(l => l.line.StartsWith(line)); }
         /// <summary>What the next frame draws, after what the last command changed.</summary>
         protected string Screen() { session.Frame(); return string.Join("\n", Session.Screen()); }
-        protected void ClearLog() { log.Clear(); }
+
+        protected static int FreePort()
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
     }
 }
