@@ -20,7 +20,7 @@ public class CameraFadeScript : MonoBehaviour {
 	}
 
 	public virtual void OnGUI() {
-		if (fading) {
+		if (fading && Event.current.type == EventType.Repaint) {
 			alpha += Time.deltaTime / fadeTime;
 			if (alpha > 1.0f) alpha = 1.0f;
 		}

@@ -232,7 +232,7 @@ public class GameMenuScript : MonoBehaviour {
 		CharacterUpdate();
 		ShopUpdate();
 		
-		if(updateCarrot) UpdateCarrot();
+		if(updateCarrot && Event.current.type == EventType.Repaint) UpdateCarrot();
 		
 		GUI.EndGroup();
 		GUI.enabled = true;
@@ -478,7 +478,7 @@ public class GameMenuScript : MonoBehaviour {
 			// then restarts.
 			if(shopItemList[itemSlotCurIdx+itemSelectIdx].itemText.Length > 36) {
 				GuiStyleItemText.alignment = TextAnchor.UpperLeft;
-				textChangeTime += Time.deltaTime * 40;
+				if(Event.current.type == EventType.Repaint) textChangeTime += Time.deltaTime * 40;
 				
 				GuiStyleItemText.padding = new RectOffset((int)(315-textChangeTime), 0, 0, 0);
 				
@@ -502,7 +502,7 @@ public class GameMenuScript : MonoBehaviour {
 	public virtual void ItemDragUpdate() {
 		
 		if (Input.GetButton ("Fire1")) {
-			buttonPushTime += Time.deltaTime;	
+			if(Event.current.type == EventType.Repaint) buttonPushTime += Time.deltaTime;
 			
 			// A press shorter than 0.2 seconds does not show the dragged icon, but releasing over
 			// a slot still buys.

@@ -79,7 +79,7 @@ public class IAPScript : MonoBehaviour {
 			
 			UpdateBuy();
 			
-			if(updateCarrot){
+			if(updateCarrot && Event.current.type == EventType.Repaint){
 				UpdateCarrot();
 			}
 				
@@ -115,7 +115,7 @@ public class IAPScript : MonoBehaviour {
 				// least five entries.
 				GUI.Label(new Rect(65, 115+58*i, 43, 41), loadingTextures[loadingIdx[i]], GuiStyleIAPLoading);
 				
-				loadingTimer[i] += Time.deltaTime;
+				if(Event.current.type == EventType.Repaint) loadingTimer[i] += Time.deltaTime;
 				if(loadingTimer[i] > 0.12f){
 					loadingTimer[i] = 0f;
 					loadingIdx[i]++;

@@ -17,17 +17,22 @@ namespace UnityEngine
         static List<string> drawn = new List<string>();
         static string owner;
 
+        /// <summary>OnGUI is called once for each GUI event of the frame: layout, each input event, repaint.</summary>
         internal static void Frame(List<Behaviour> scripts)
         {
             drawn = new List<string>();
             clickUsed = false;
-            foreach (Behaviour b in scripts)
+            foreach (EventType type in Events())
             {
-                depth = 0; enabled = true; color = Color.white; skin = null;
-                origins.Clear(); origin = Vector2.zero;
-                owner = b.GetType().Name;
-                Host.Call(b, "OnGUI", null, false);
-                b.guiDepth = depth;
+                Event.current = new Event { type = type };
+                foreach (Behaviour b in scripts.Where(b => b && b.enabled))
+                {
+                    depth = 0; enabled = true; color = Color.white; skin = null;
+                    origins.Clear(); origin = Vector2.zero;
+                    owner = b.GetType().Name;
+                    Host.Call(b, "OnGUI", null, false);
+                    b.guiDepth = depth;
+                }
             }
             foreach (Component c in Host.SceneComponents())
             {
@@ -37,12 +42,24 @@ namespace UnityEngine
             Host.Drawn = drawn;
         }
 
+        static List<EventType> Events()
+        {
+            List<EventType> events = new List<EventType> { EventType.Layout };
+            if (Input.buttonDown) events.Add(EventType.MouseDown);
+            else if (Input.buttonHeld && !Input.mouseGui.Equals(Input.lastMouseGui)) events.Add(EventType.MouseDrag);
+            if (Input.buttonUp) events.Add(EventType.MouseUp);
+            events.AddRange(Input.keysDown.Select(k => EventType.KeyDown));
+            events.Add(EventType.Repaint);
+            return events;
+        }
+
         static string F(float v) { return v.ToString("0.##", CultureInfo.InvariantCulture); }
 
         static Rect Abs(Rect r) { return new Rect(r.x + origin.x, r.y + origin.y, r.width, r.height); }
 
         static void Draw(string kind, Rect r, string text, Texture image)
         {
+            if (Event.current.type != EventType.Repaint) return;
             Rect a = Abs(r);
             drawn.Add(owner + " " + kind + " [" + F(a.x) + "," + F(a.y) + "," + F(a.width) + "," + F(a.height) + "]"
                 + (string.IsNullOrEmpty(text) ? "" : " \"" + text + "\"") + (image ? " tex=" + image.name : "")
@@ -52,14 +69,14 @@ namespace UnityEngine
         static bool Clicked(Rect r)
         {
             Rect a = Abs(r);
-            if (!enabled || clickUsed || !Input.buttonUp || !a.Contains(Input.mouseGui) || !a.Contains(Input.pressGui)) return false;
+            if (!enabled || clickUsed || Event.current.type != EventType.MouseUp || !a.Contains(Input.mouseGui) || !a.Contains(Input.pressGui)) return false;
             clickUsed = true;
             return true;
         }
 
         static bool Held(Rect r)
         {
-            return enabled && Input.buttonHeld && Abs(r).Contains(Input.mouseGui);
+            return enabled && Event.current.type == EventType.Repaint && Input.buttonHeld && Abs(r).Contains(Input.mouseGui);
         }
 
         public static void Box(Rect position, string text, GUIStyle style) { Draw("Box", position, text, style != null ? style.normal.background : null); }
@@ -96,7 +113,8 @@ namespace UnityEngine
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
         {
             Draw("Slider", position, F(value), null);
-            if (!Held(position) || !Abs(position).Contains(Input.pressGui)) return value;
+            bool dragged = Event.current.type == EventType.MouseDown || Event.current.type == EventType.MouseDrag;
+            if (!enabled || !dragged || !Abs(position).Contains(Input.mouseGui) || !Abs(position).Contains(Input.pressGui)) return value;
             float t = Mathf.Clamp01((Input.mouseGui.x - Abs(position).x) / position.width);
             return leftValue + (rightValue - leftValue) * t;
         }
@@ -119,6 +137,15 @@ namespace UnityEngine
         }
 
         public static void EndScrollView() { EndGroup(); }
+    }
+
+    public enum EventType { MouseDown, MouseUp, MouseDrag, KeyDown, Repaint, Layout }
+
+    /// <summary>The GUI event that OnGUI is called for.</summary>
+    public class Event
+    {
+        public static Event current;
+        public EventType type;
     }
 
     public enum TextAnchor { UpperLeft, UpperCenter }
