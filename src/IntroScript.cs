@@ -218,12 +218,16 @@ public class IntroScript : MonoBehaviour
 
         if (Input.GetKeyDown("space"))
         {
+            // OnGUI runs several times per frame while GetKeyDown stays true. Clearing input keeps
+            // one press from being handled again.
+            Input.ResetInputAxes();
             this.audio.Play();
             this.ChangeNextScreen();
         }
 
         if (Input.GetKeyDown("escape") == true)
         {
+            Input.ResetInputAxes();
             this.audio.Play();
             StartCoroutine(StartGame());
         }
