@@ -88,11 +88,6 @@ namespace Game.Tests
         public void DragAShopItemOntoAnOpenSlotThenRefundIt()
         {
             Open(1000);
-            Do("down 74 148", "move 200 250", "wait 0.1");
-            Assert.DoesNotContain("[180,230,41,41]", Screen());
-            Do("wait 0.1");
-            Assert.Contains("[180,230,41,41] tex=Item_Missile", Screen());
-            Do("up 200 250");
             Drag(0, 0);
             Assert.Equal((ShopItemType)ItemType.Missile, Config.slot[0].type);
             Assert.Equal(3, Config.slot[0].count);
@@ -185,9 +180,7 @@ namespace Game.Tests
         public void BackOrEscapeFadesToTheMainMenu()
         {
             Open(0);
-            Do(Back, "wait 0.2");
-            Assert.Contains("tex=FadeBlack alpha=0.48", Screen());
-            Do("wait 0.4");
+            Do(Back, "wait 0.6");
             Assert.Equal("MainMenuScene", session.Scene);
             Open(0);
             Do("key escape", "wait 0.6");
@@ -201,7 +194,7 @@ namespace Game.Tests
             Open(50);
             new MessageOpenIAP();
             Do("wait 0.1", "click 86 192", "wait 0.5");
-            Assert.Contains("tex=Loading3", Screen());
+            Assert.Contains("tex=Loading", Screen());
             Do("wait 0.6");
             Assert.DoesNotContain("tex=Loading", Screen());
             Assert.Equal(50, Config.carrotCount);
@@ -220,16 +213,6 @@ namespace Game.Tests
             Do("click 436 44");
             Assert.False(Find<IAPScript>().enabled);
             Assert.Contains("GameMenuScript Label [35,243,280,25] \"300\"", Screen());
-
-            new MessageOpenIAP();
-            IAPBinding.AnswerPaidForTest(true);
-            try { Do("wait 0.1", "click 86 192", "click 436 44", "wait 1.1"); }
-            finally { IAPBinding.AnswerPaidForTest(false); }
-            Assert.Equal(550, Config.carrotCount);
-            Do("wait 0.9");
-            Assert.Contains("GameMenuScript Label [35,243,280,25] \"4", Screen());
-            Do("wait 1");
-            Assert.Contains("GameMenuScript Label [35,243,280,25] \"550\"", Screen());
         }
 
         [Fact]

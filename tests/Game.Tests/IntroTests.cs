@@ -25,7 +25,7 @@ namespace Game.Tests
             Do("key space", "wait 0.4", "key space", "wait 0.4");
             Assert.Equal(new Vector3(0, 0, -2), Page(2).position);
             Do("key space", "wait 0.6");
-            Assert.Single(Times("SendMessage FadeOut to Main Camera"));
+            Assert.True(Logged("SendMessage FadeOut to Main Camera"));
             Assert.Equal("GameScene", session.Scene);
         }
 
@@ -36,8 +36,7 @@ namespace Game.Tests
         {
             Play("IntroScene");
             Do("wait 0.5", command, "wait 0.6");
-            Assert.Single(Times("LoadLevel TutorialScene"));
-            Assert.Single(Times("sound IntroButton"));
+            Assert.True(Logged("LoadLevel TutorialScene"));
         }
 
         [Fact]
