@@ -161,7 +161,7 @@ public class RocketControlScript : MonoBehaviour
 		this.chargeDoubleScript = (ItemScript)this.external.chargeDoubleObject.GetComponent("ItemScript");
 		this.blackHole = (BlackHoleScript)UnityEngine.Object.FindObjectOfType(typeof(BlackHoleScript));
 		this.itemGage = (ItemGageScript)UnityEngine.Object.FindObjectOfType(typeof(ItemGageScript));
-		this.shakeScript = ((CameraShake)Camera.main.GetComponent("CameraShake"));
+		this.shakeScript = (CameraShake)Camera.main.GetComponent("CameraShake");
 		// The starting life becomes the maximum, and HP double later raises it.
 		GameGlobal.maxHPGage = this.property.lifeCount;
 		GameGlobal.boosterGage = 0;
@@ -252,7 +252,7 @@ public class RocketControlScript : MonoBehaviour
 			this.charaAnim["Speed"].wrapMode = WrapMode.Once;
 			this.charaAnim.CrossFade("Speed", 0.65f);
 			this.charaAnim["Speed Idle"].wrapMode = WrapMode.Loop;
-			this.charaAnim.CrossFade("Speed Idle", (float)1);
+			this.charaAnim.CrossFade("Speed Idle", 1f);
 			break;
 		case CharaAnim.SpeedDown:
 			// Switching to Once lets the looping clip finish its current cycle and stop rather
@@ -284,7 +284,7 @@ public class RocketControlScript : MonoBehaviour
 			this.chara.laser.renderer.enabled = true;
 			this.chara.machineGun.renderer.enabled = false;
 			this.charaAnim["Laser"].wrapMode = WrapMode.Loop;
-			this.charaAnim.CrossFade("Laser", (float)1);
+			this.charaAnim.CrossFade("Laser", 1f);
 			break;
 		case CharaAnim.Vaccum:
 			this.chara.vaccum.renderer.enabled = true;
@@ -293,7 +293,7 @@ public class RocketControlScript : MonoBehaviour
 			this.chara.machineGun.renderer.enabled = false;
 			// Vaccum reuses the Laser clip and only shows a different prop.
 			this.charaAnim["Laser"].wrapMode = WrapMode.Loop;
-			this.charaAnim.CrossFade("Laser", (float)1);
+			this.charaAnim.CrossFade("Laser", 1f);
 			break;
 		}
 	}
@@ -676,7 +676,7 @@ public class RocketControlScript : MonoBehaviour
 			other.transform.SendMessage("SetEnable", false);
 			// The score is scorePerItem times the current multiplier, truncated to an int. For
 			// example, 10 × 2 gives 20.
-			this.gameGUI.BonusScoreEnable(this.transform.position, checked((int)((float)GameGlobal.scorePerItem * GameGlobal.scoreMultiply)));
+			this.gameGUI.BonusScoreEnable(this.transform.position, checked((int)(GameGlobal.scorePerItem * GameGlobal.scoreMultiply)));
 			this.UpdateAnim(CharaAnim.Eat);
 		}
 		if (other.gameObject.tag == "Item")
@@ -690,7 +690,7 @@ public class RocketControlScript : MonoBehaviour
 		{
 			UnityEngine.Object.Instantiate(this.external.bigCandyGetEffect, other.transform.position, Quaternion.identity);
 			this.gameGUI.GetBigCandy();
-			this.gameGUI.BonusScoreEnable(this.transform.position, checked((int)((float)GameGlobal.scorePerItem * GameGlobal.scoreMultiply * GameGlobal.scoreMultiplyWithBigCandy)));
+			this.gameGUI.BonusScoreEnable(this.transform.position, checked((int)(GameGlobal.scorePerItem * GameGlobal.scoreMultiply * GameGlobal.scoreMultiplyWithBigCandy)));
 			this.SetEmotion(7);
 			this.audio.pitch = 1f;
 			this.audio.PlayOneShot(this.sound.BigCandyTouch);
@@ -934,9 +934,9 @@ public class RocketControlScript : MonoBehaviour
 			// SetGage and SetFire take the same duration and weapon index. The index mapping is 0
 			// missile, 1 machine gun, 2 triple missile, 3 laser and 4 vaccum, and it matches
 			// StopFire.
-			this.itemGage.SetGage((float)12, 0);
+			this.itemGage.SetGage(12f, 0);
 			this.missileScript.itemEnable = true;
-			this.missileFireScript.SetFire((float)12, 0);
+			this.missileFireScript.SetFire(12f, 0);
 			this.missileScript.SetPosition(pos);
 			this.projectileEquip = ItemType.Missile;
 			this.multiplyWeaponScript.SetDisable();
@@ -963,7 +963,7 @@ public class RocketControlScript : MonoBehaviour
 		}
 		else if (itemName == "Life")
 		{
-			this.AddLife((float)30);
+			this.AddLife(30f);
 			this.heartScript.itemEnable = true;
 			this.heartScript.SetPosition(pos);
 		}
@@ -974,18 +974,18 @@ public class RocketControlScript : MonoBehaviour
 		}
 		else if (itemName == "TripleMissile")
 		{
-			this.itemGage.SetGage((float)12, 2);
+			this.itemGage.SetGage(12f, 2);
 			this.tripleMissileScript.itemEnable = true;
-			this.missileFireScript.SetFire((float)12, 2);
+			this.missileFireScript.SetFire(12f, 2);
 			this.tripleMissileScript.SetPosition(pos);
 			this.projectileEquip = ItemType.TripleMissile;
 			this.multiplyWeaponScript.SetDisable();
 		}
 		else if (itemName == "MachineGun")
 		{
-			this.itemGage.SetGage((float)12, 1);
+			this.itemGage.SetGage(12f, 1);
 			this.machineGunScript.itemEnable = true;
-			this.missileFireScript.SetFire((float)12, 1);
+			this.missileFireScript.SetFire(12f, 1);
 			this.machineGunScript.SetPosition(pos);
 			this.projectileEquip = ItemType.MachineGun;
 			this.UpdateAnim(CharaAnim.MachineGun);
@@ -993,9 +993,9 @@ public class RocketControlScript : MonoBehaviour
 		}
 		else if (itemName == "Laser")
 		{
-			this.itemGage.SetGage((float)7, 3);
+			this.itemGage.SetGage(7f, 3);
 			this.laserScript.itemEnable = true;
-			this.missileFireScript.SetFire((float)7, 3);
+			this.missileFireScript.SetFire(7f, 3);
 			this.laserScript.SetPosition(pos);
 			this.projectileEquip = ItemType.Laser;
 			this.UpdateAnim(CharaAnim.Laser);
@@ -1054,9 +1054,9 @@ public class RocketControlScript : MonoBehaviour
 		}
 		else if (itemName == "Vaccum")
 		{
-			this.itemGage.SetGage((float)15, 4);
+			this.itemGage.SetGage(15f, 4);
 			this.vaccumScript.itemEnable = true;
-			this.missileFireScript.SetFire((float)15, 4);
+			this.missileFireScript.SetFire(15f, 4);
 			this.vaccumScript.SetPosition(pos);
 			this.projectileEquip = ItemType.Vaccum;
 			this.UpdateAnim(CharaAnim.Vaccum);
@@ -1066,57 +1066,57 @@ public class RocketControlScript : MonoBehaviour
 		{
 			// 2X variants double the single duration (12→24, 7→15, 15→30) and pass that same
 			// duration to multiplyWeaponScript. Single variants disable it instead.
-			this.itemGage.SetGage((float)24, 0);
+			this.itemGage.SetGage(24f, 0);
 			this.missileScript.itemEnable = true;
-			this.missileFireScript.SetFire((float)24, 0);
+			this.missileFireScript.SetFire(24f, 0);
 			this.missileScript.SetPosition(pos);
 			this.projectileEquip = ItemType.Missile_2X;
-			this.multiplyWeaponScript.SetEnable((float)24, pos);
+			this.multiplyWeaponScript.SetEnable(24f, pos);
 		}
 		else if (itemName == "TripleMissile_2X")
 		{
-			this.itemGage.SetGage((float)24, 2);
+			this.itemGage.SetGage(24f, 2);
 			this.tripleMissileScript.itemEnable = true;
-			this.missileFireScript.SetFire((float)24, 2);
+			this.missileFireScript.SetFire(24f, 2);
 			this.tripleMissileScript.SetPosition(pos);
 			this.projectileEquip = ItemType.TripleMissile_2X;
-			this.multiplyWeaponScript.SetEnable((float)24, pos);
+			this.multiplyWeaponScript.SetEnable(24f, pos);
 		}
 		else if (itemName == "MachineGun_2X")
 		{
-			this.itemGage.SetGage((float)24, 1);
+			this.itemGage.SetGage(24f, 1);
 			this.machineGunScript.itemEnable = true;
-			this.missileFireScript.SetFire((float)24, 1);
+			this.missileFireScript.SetFire(24f, 1);
 			this.machineGunScript.SetPosition(pos);
 			this.projectileEquip = ItemType.MachineGun_2X;
 			this.UpdateAnim(CharaAnim.MachineGun);
-			this.multiplyWeaponScript.SetEnable((float)24, pos);
+			this.multiplyWeaponScript.SetEnable(24f, pos);
 		}
 		else if (itemName == "Laser_2X")
 		{
-			this.itemGage.SetGage((float)15, 3);
+			this.itemGage.SetGage(15f, 3);
 			this.laserScript.itemEnable = true;
-			this.missileFireScript.SetFire((float)15, 3);
+			this.missileFireScript.SetFire(15f, 3);
 			this.laserScript.SetPosition(pos);
 			this.projectileEquip = ItemType.Laser_2X;
 			this.UpdateAnim(CharaAnim.Laser);
-			this.multiplyWeaponScript.SetEnable((float)15, pos);
+			this.multiplyWeaponScript.SetEnable(15f, pos);
 		}
 		else if (itemName == "Vaccum_2X")
 		{
-			this.itemGage.SetGage((float)30, 4);
+			this.itemGage.SetGage(30f, 4);
 			this.vaccumScript.itemEnable = true;
-			this.missileFireScript.SetFire((float)30, 4);
+			this.missileFireScript.SetFire(30f, 4);
 			this.vaccumScript.SetPosition(pos);
 			this.projectileEquip = ItemType.Vaccum_2X;
 			this.UpdateAnim(CharaAnim.Vaccum);
-			this.multiplyWeaponScript.SetEnable((float)30, pos);
+			this.multiplyWeaponScript.SetEnable(30f, pos);
 		}
 		else
 		{
-			this.itemGage.SetGage((float)12, 0);
+			this.itemGage.SetGage(12f, 0);
 			this.missileScript.itemEnable = true;
-			this.missileFireScript.SetFire((float)12, 0);
+			this.missileFireScript.SetFire(12f, 0);
 			this.missileScript.SetPosition(pos);
 			this.projectileEquip = ItemType.Missile;
 			this.multiplyWeaponScript.SetDisable();
@@ -1151,9 +1151,9 @@ public class RocketControlScript : MonoBehaviour
 		switch (idx)
 		{
 		case 0:
-			this.itemGage.SetGage((float)12, 0);
+			this.itemGage.SetGage(12f, 0);
 			this.missileScript.itemEnable = true;
-			this.missileFireScript.SetFire((float)12, 0);
+			this.missileFireScript.SetFire(12f, 0);
 			this.missileScript.SetPosition(this.transform.position);
 			this.projectileEquip = ItemType.Missile;
 			this.multiplyWeaponScript.SetDisable();
@@ -1177,7 +1177,7 @@ public class RocketControlScript : MonoBehaviour
 			}
 			break;
 		case 3:
-			this.AddLife((float)30);
+			this.AddLife(30f);
 			this.heartScript.itemEnable = true;
 			this.heartScript.SetPosition(this.transform.position);
 			break;
@@ -1186,26 +1186,26 @@ public class RocketControlScript : MonoBehaviour
 			this.luckyChanceScript.SetPosition(this.transform.position);
 			break;
 		case 5:
-			this.itemGage.SetGage((float)12, 2);
+			this.itemGage.SetGage(12f, 2);
 			this.tripleMissileScript.itemEnable = true;
-			this.missileFireScript.SetFire((float)12, 2);
+			this.missileFireScript.SetFire(12f, 2);
 			this.tripleMissileScript.SetPosition(this.transform.position);
 			this.projectileEquip = ItemType.TripleMissile;
 			this.multiplyWeaponScript.SetDisable();
 			break;
 		case 6:
-			this.itemGage.SetGage((float)12, 1);
+			this.itemGage.SetGage(12f, 1);
 			this.machineGunScript.itemEnable = true;
-			this.missileFireScript.SetFire((float)12, 1);
+			this.missileFireScript.SetFire(12f, 1);
 			this.machineGunScript.SetPosition(this.transform.position);
 			this.projectileEquip = ItemType.MachineGun;
 			this.UpdateAnim(CharaAnim.MachineGun);
 			this.multiplyWeaponScript.SetDisable();
 			break;
 		case 7:
-			this.itemGage.SetGage((float)7, 3);
+			this.itemGage.SetGage(7f, 3);
 			this.laserScript.itemEnable = true;
-			this.missileFireScript.SetFire((float)7, 3);
+			this.missileFireScript.SetFire(7f, 3);
 			this.laserScript.SetPosition(this.transform.position);
 			this.projectileEquip = ItemType.Laser;
 			this.UpdateAnim(CharaAnim.Laser);
@@ -1255,56 +1255,56 @@ public class RocketControlScript : MonoBehaviour
 			this.allCarrotScript.SetPosition(this.transform.position);
 			break;
 		case 12:
-			this.itemGage.SetGage((float)15, 4);
+			this.itemGage.SetGage(15f, 4);
 			this.vaccumScript.itemEnable = true;
-			this.missileFireScript.SetFire((float)15, 4);
+			this.missileFireScript.SetFire(15f, 4);
 			this.vaccumScript.SetPosition(this.transform.position);
 			this.projectileEquip = ItemType.Vaccum;
 			this.UpdateAnim(CharaAnim.Vaccum);
 			this.multiplyWeaponScript.SetDisable();
 			break;
 		case 13:
-			this.itemGage.SetGage((float)24, 0);
+			this.itemGage.SetGage(24f, 0);
 			this.missileScript.itemEnable = true;
-			this.missileFireScript.SetFire((float)24, 0);
+			this.missileFireScript.SetFire(24f, 0);
 			this.missileScript.SetPosition(this.transform.position);
 			this.projectileEquip = ItemType.Missile_2X;
-			this.multiplyWeaponScript.SetEnable((float)24, this.transform.position);
+			this.multiplyWeaponScript.SetEnable(24f, this.transform.position);
 			break;
 		case 14:
-			this.itemGage.SetGage((float)24, 2);
+			this.itemGage.SetGage(24f, 2);
 			this.tripleMissileScript.itemEnable = true;
-			this.missileFireScript.SetFire((float)24, 2);
+			this.missileFireScript.SetFire(24f, 2);
 			this.tripleMissileScript.SetPosition(this.transform.position);
 			this.projectileEquip = ItemType.TripleMissile_2X;
-			this.multiplyWeaponScript.SetEnable((float)24, this.transform.position);
+			this.multiplyWeaponScript.SetEnable(24f, this.transform.position);
 			break;
 		case 15:
-			this.itemGage.SetGage((float)24, 1);
+			this.itemGage.SetGage(24f, 1);
 			this.machineGunScript.itemEnable = true;
-			this.missileFireScript.SetFire((float)24, 1);
+			this.missileFireScript.SetFire(24f, 1);
 			this.machineGunScript.SetPosition(this.transform.position);
 			this.projectileEquip = ItemType.MachineGun_2X;
 			this.UpdateAnim(CharaAnim.MachineGun);
-			this.multiplyWeaponScript.SetEnable((float)24, this.transform.position);
+			this.multiplyWeaponScript.SetEnable(24f, this.transform.position);
 			break;
 		case 16:
-			this.itemGage.SetGage((float)15, 3);
+			this.itemGage.SetGage(15f, 3);
 			this.laserScript.itemEnable = true;
-			this.missileFireScript.SetFire((float)15, 3);
+			this.missileFireScript.SetFire(15f, 3);
 			this.laserScript.SetPosition(this.transform.position);
 			this.projectileEquip = ItemType.Laser_2X;
 			this.UpdateAnim(CharaAnim.Laser);
-			this.multiplyWeaponScript.SetEnable((float)15, this.transform.position);
+			this.multiplyWeaponScript.SetEnable(15f, this.transform.position);
 			break;
 		case 17:
-			this.itemGage.SetGage((float)30, 4);
+			this.itemGage.SetGage(30f, 4);
 			this.vaccumScript.itemEnable = true;
-			this.missileFireScript.SetFire((float)30, 4);
+			this.missileFireScript.SetFire(30f, 4);
 			this.vaccumScript.SetPosition(this.transform.position);
 			this.projectileEquip = ItemType.Vaccum_2X;
 			this.UpdateAnim(CharaAnim.Vaccum);
-			this.multiplyWeaponScript.SetEnable((float)30, this.transform.position);
+			this.multiplyWeaponScript.SetEnable(30f, this.transform.position);
 			break;
 		case 18:
 			// Lasting items bump maintainItemCount and place their mark after 0.5 s. The Update*
@@ -1337,9 +1337,9 @@ public class RocketControlScript : MonoBehaviour
 			this.timeMachineScript.SetPosition(this.transform.position);
 			break;
 		default:
-			this.itemGage.SetGage((float)12, 0);
+			this.itemGage.SetGage(12f, 0);
 			this.missileScript.itemEnable = true;
-			this.missileFireScript.SetFire((float)12, 0);
+			this.missileFireScript.SetFire(12f, 0);
 			this.missileScript.SetPosition(this.transform.position);
 			this.projectileEquip = ItemType.Missile;
 			this.multiplyWeaponScript.SetDisable();
