@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 [Serializable]
 public class RocketControlScript : MonoBehaviour
 {
@@ -88,7 +87,7 @@ public class RocketControlScript : MonoBehaviour
 		Messenger.instance.Listen("player", this);
 		// This snapshots every group's starting draw weight. SetItem lowers the weight of an
 		// equipped item to 1, and the *SetLeave methods restore it from this copy.
-		this.originalTreasurePercentage = (int[])new UnityScript.Lang.Array(this.treasureArray.Length).ToBuiltin(typeof(int));
+		this.originalTreasurePercentage = new int[this.treasureArray.Length];
 		int groupIdx = 0;
 		while (groupIdx < this.treasureArray.Length)
 		{

@@ -243,21 +243,3 @@ namespace UnityEngine
         public static void OpenURL(string url) { Host.Write("OpenURL " + url); }
     }
 }
-
-namespace UnityScript.Lang
-{
-    /// <summary>UnityScript's dynamic array: only what converts it to a built-in array.</summary>
-    public class Array
-    {
-        readonly object[] items;
-        public Array(int length) { items = new object[length]; }
-
-        public System.Array ToBuiltin(System.Type type)
-        {
-            System.Array result = System.Array.CreateInstance(type, items.Length);
-            for (int i = 0; i < items.Length; i++)
-                if (items[i] != null) result.SetValue(items[i], i);
-            return result;
-        }
-    }
-}
