@@ -114,13 +114,11 @@ public class RocketControlScript : MonoBehaviour
 		// tint was last left on it would otherwise carry into the new round.
 		this.chara.rabbitMaterial.color = new Color(1f, 1f, 1f, 1f);
 		// The character starts off-screen at x=-20, y=5.5, and Update slides it in.
-		float startValue = 5.5f;
 		Vector3 position = this.transform.position;
-		position.y = startValue;
+		position.y = 5.5f;
 		this.transform.position = position;
-		startValue = -20f;
 		Vector3 position2 = this.transform.position;
-		position2.x = startValue;
+		position2.x = -20f;
 		this.transform.position = position2;
 		this.gameGUI = (GameGuiScript)UnityEngine.Object.FindObjectOfType(typeof(GameGuiScript));
 		this.normal_flamesScript = (FlameEffectScript)this.normal_flamesParticle.GetComponent("FlameEffectScript");
@@ -469,9 +467,8 @@ public class RocketControlScript : MonoBehaviour
 			// During the intro the character slides right at 4 units per second with height
 			// pinned. From the start x of -20 to -6.96 is 13.04 units, which takes about 3.3 s
 			// before control begins.
-			float newX = this.transform.position.x + Time.deltaTime * 4f;
 			Vector3 position3 = this.transform.position;
-			position3.x = newX;
+			position3.x += Time.deltaTime * 4f;
 			this.transform.position = position3;
 			Vector3 position4 = this.transform.position;
 			position4.y = 5.5f;
@@ -743,9 +740,8 @@ public class RocketControlScript : MonoBehaviour
 			pushDir *= 0.2f;
 			this.shakeScript.SetShake();
 			UnityEngine.Object.Instantiate(this.external.damageSparkPrefab, this.transform.position, Quaternion.identity);
-			float newY = this.transform.position.y - pushDir.y;
 			Vector3 position = this.transform.position;
-			position.y = newY;
+			position.y -= pushDir.y;
 			this.transform.position = position;
 			this.gameGUI.GetDamage();
 			if (other.gameObject.tag == "Wall")
@@ -841,7 +837,6 @@ public class RocketControlScript : MonoBehaviour
 		int groupIdx = 0;
 		int countIdx = 0;
 		int listCount = 0;
-		groupIdx = 0;
 		// This builds a weighted bag where each group's name appears once per point of percentage.
 		// With weights A=3 and B=1 the list is [A,A,A,B], so A is drawn 75% of the time. Slots
 		// past listCount keep stale names from earlier builds, but pick never reaches them.
@@ -862,8 +857,7 @@ public class RocketControlScript : MonoBehaviour
 		// is set.
 		if (this.forceItem != ItemType.None)
 		{
-			ItemType itemType = this.forceItem;
-			switch (itemType)
+			switch (this.forceItem)
 			{
 			case ItemType.Laser:
 				this.treasureListArray[pick] = "Laser";
