@@ -186,27 +186,26 @@ public class RocketControlScript : MonoBehaviour
 	}
 	public virtual void _ProjectileSetLeave()
 	{
-		// The treasureArray slots are indexed by ItemType values and by the fixed slots 8, 9 and
-		// 10, so the Inspector order of treasureArray must follow the ItemType numbering and the
-		// SetItem(int) case numbers. This puts the projectile's draw weight back to its starting
-		// value once the weapon ends.
+		// The treasureArray slots are indexed by ItemType values, so the Inspector order of
+		// treasureArray must follow the ItemType numbering. This puts the projectile's draw weight
+		// back to its starting value once the weapon ends.
 		this.treasureArray[(int)this.projectileEquip].percentage = this.originalTreasurePercentage[(int)this.projectileEquip];
 		this.projectileEquip = ItemType.None;
 	}
 	public virtual void _BlackHoleSetLeave()
 	{
 		this.blackHoleEquip = false;
-		this.treasureArray[10].percentage = this.originalTreasurePercentage[10];
+		this.treasureArray[(int)ItemType.BlackHole].percentage = this.originalTreasurePercentage[(int)ItemType.BlackHole];
 	}
 	public virtual void _MultiplySetLeave()
 	{
 		this.multiplyEquip = false;
-		this.treasureArray[8].percentage = this.originalTreasurePercentage[8];
+		this.treasureArray[(int)ItemType.MultiBonus].percentage = this.originalTreasurePercentage[(int)ItemType.MultiBonus];
 	}
 	public virtual void _ShieldSetLeave()
 	{
 		this.shieldEquip = false;
-		this.treasureArray[9].percentage = this.originalTreasurePercentage[9];
+		this.treasureArray[(int)ItemType.Shield].percentage = this.originalTreasurePercentage[(int)ItemType.Shield];
 		// Losing the shield starts a short invincibility window, so the hit that broke it cannot
 		// be followed by an immediate second one.
 		this.SetInvincible();
@@ -1122,28 +1121,27 @@ public class RocketControlScript : MonoBehaviour
 		}
 		if (this.shieldEquip)
 		{
-			this.treasureArray[9].percentage = 1;
+			this.treasureArray[(int)ItemType.Shield].percentage = 1;
 		}
 		if (this.multiplyEquip)
 		{
-			this.treasureArray[8].percentage = 1;
+			this.treasureArray[(int)ItemType.MultiBonus].percentage = 1;
 		}
 		if (this.blackHoleEquip)
 		{
-			this.treasureArray[10].percentage = 1;
+			this.treasureArray[(int)ItemType.BlackHole].percentage = 1;
 		}
 	}
 	/// <summary>
-	/// This is an index-based entry point. Cases 0 to 17 mirror the name branches of SetItem(int,
-	/// Vector3), placing the mark at the character, and cases 18 to 22 exist only here. Case
-	/// numbers 8, 9 and 10 must stay equal to the treasureArray slots used for multiply, shield and
-	/// black hole.
+	/// This is an index-based entry point, numbered as ItemType. Cases 0 to 17 mirror the name
+	/// branches of SetItem(int, Vector3), placing the mark at the character, and cases 18 to 22
+	/// exist only here.
 	/// </summary>
 	public virtual void SetItem(int idx)
 	{
 		switch (idx)
 		{
-		case 0:
+		case (int)ItemType.Missile:
 			this.itemGage.SetGage(12f, 0);
 			this.missileScript.itemEnable = true;
 			this.missileFireScript.SetFire(12f, 0);
@@ -1151,12 +1149,12 @@ public class RocketControlScript : MonoBehaviour
 			this.projectileEquip = ItemType.Missile;
 			this.multiplyWeaponScript.SetDisable();
 			break;
-		case 1:
+		case (int)ItemType.BigCandy:
 			this.gameGUI.RespawnBigCandy();
 			this.bigCandyScript.itemEnable = true;
 			this.bigCandyScript.SetPosition(this.transform.position);
 			break;
-		case 2:
+		case (int)ItemType.Bomb:
 			this.shakeScript.SetShake();
 			this.bombScript.itemEnable = true;
 			this.bombScript.SetPosition(this.transform.position);
@@ -1169,16 +1167,16 @@ public class RocketControlScript : MonoBehaviour
 				}
 			}
 			break;
-		case 3:
+		case (int)ItemType.Life:
 			this.AddLife(30f);
 			this.heartScript.itemEnable = true;
 			this.heartScript.SetPosition(this.transform.position);
 			break;
-		case 4:
+		case (int)ItemType.LuckyChance:
 			this.luckyChanceScript.itemEnable = true;
 			this.luckyChanceScript.SetPosition(this.transform.position);
 			break;
-		case 5:
+		case (int)ItemType.TripleMissile:
 			this.itemGage.SetGage(12f, 2);
 			this.tripleMissileScript.itemEnable = true;
 			this.missileFireScript.SetFire(12f, 2);
@@ -1186,7 +1184,7 @@ public class RocketControlScript : MonoBehaviour
 			this.projectileEquip = ItemType.TripleMissile;
 			this.multiplyWeaponScript.SetDisable();
 			break;
-		case 6:
+		case (int)ItemType.MachineGun:
 			this.itemGage.SetGage(12f, 1);
 			this.machineGunScript.itemEnable = true;
 			this.missileFireScript.SetFire(12f, 1);
@@ -1195,7 +1193,7 @@ public class RocketControlScript : MonoBehaviour
 			this.UpdateAnim(CharaAnim.MachineGun);
 			this.multiplyWeaponScript.SetDisable();
 			break;
-		case 7:
+		case (int)ItemType.Laser:
 			this.itemGage.SetGage(7f, 3);
 			this.laserScript.itemEnable = true;
 			this.missileFireScript.SetFire(7f, 3);
@@ -1204,7 +1202,7 @@ public class RocketControlScript : MonoBehaviour
 			this.UpdateAnim(CharaAnim.Laser);
 			this.multiplyWeaponScript.SetDisable();
 			break;
-		case 8:
+		case (int)ItemType.MultiBonus:
 			this.multiplyEquip = true;
 			// This uses the same 2-in-9 chance of ×3 as the name-based SetItem.
 			if (UnityEngine.Random.Range(1, 10) > 7)
@@ -1222,13 +1220,13 @@ public class RocketControlScript : MonoBehaviour
 				this.multiply2Script.SetPosition(this.transform.position);
 			}
 			break;
-		case 9:
+		case (int)ItemType.Shield:
 			this.shieldScript.itemEnable = true;
 			this.shieldMarkScript.itemEnable = true;
 			this.shieldMarkScript.SetPosition(this.transform.position);
 			this.shieldEquip = true;
 			break;
-		case 10:
+		case (int)ItemType.BlackHole:
 			if (this.dummyBlackHole)
 			{
 				this.dummyBlackHole.SendMessage("ReNew");
@@ -1241,13 +1239,13 @@ public class RocketControlScript : MonoBehaviour
 				this.blackHoleEquip = true;
 			}
 			break;
-		case 11:
+		case (int)ItemType.AllCarrot:
 			this.shakeScript.SetShake();
 			this.gameGUI.ChangeObstacleToCarrot();
 			this.allCarrotScript.itemEnable = true;
 			this.allCarrotScript.SetPosition(this.transform.position);
 			break;
-		case 12:
+		case (int)ItemType.Vaccum:
 			this.itemGage.SetGage(15f, 4);
 			this.vaccumScript.itemEnable = true;
 			this.missileFireScript.SetFire(15f, 4);
@@ -1256,7 +1254,7 @@ public class RocketControlScript : MonoBehaviour
 			this.UpdateAnim(CharaAnim.Vaccum);
 			this.multiplyWeaponScript.SetDisable();
 			break;
-		case 13:
+		case (int)ItemType.Missile_2X:
 			this.itemGage.SetGage(24f, 0);
 			this.missileScript.itemEnable = true;
 			this.missileFireScript.SetFire(24f, 0);
@@ -1264,7 +1262,7 @@ public class RocketControlScript : MonoBehaviour
 			this.projectileEquip = ItemType.Missile_2X;
 			this.multiplyWeaponScript.SetEnable(24f, this.transform.position);
 			break;
-		case 14:
+		case (int)ItemType.TripleMissile_2X:
 			this.itemGage.SetGage(24f, 2);
 			this.tripleMissileScript.itemEnable = true;
 			this.missileFireScript.SetFire(24f, 2);
@@ -1272,7 +1270,7 @@ public class RocketControlScript : MonoBehaviour
 			this.projectileEquip = ItemType.TripleMissile_2X;
 			this.multiplyWeaponScript.SetEnable(24f, this.transform.position);
 			break;
-		case 15:
+		case (int)ItemType.MachineGun_2X:
 			this.itemGage.SetGage(24f, 1);
 			this.machineGunScript.itemEnable = true;
 			this.missileFireScript.SetFire(24f, 1);
@@ -1281,7 +1279,7 @@ public class RocketControlScript : MonoBehaviour
 			this.UpdateAnim(CharaAnim.MachineGun);
 			this.multiplyWeaponScript.SetEnable(24f, this.transform.position);
 			break;
-		case 16:
+		case (int)ItemType.Laser_2X:
 			this.itemGage.SetGage(15f, 3);
 			this.laserScript.itemEnable = true;
 			this.missileFireScript.SetFire(15f, 3);
@@ -1290,7 +1288,7 @@ public class RocketControlScript : MonoBehaviour
 			this.UpdateAnim(CharaAnim.Laser);
 			this.multiplyWeaponScript.SetEnable(15f, this.transform.position);
 			break;
-		case 17:
+		case (int)ItemType.Vaccum_2X:
 			this.itemGage.SetGage(30f, 4);
 			this.vaccumScript.itemEnable = true;
 			this.missileFireScript.SetFire(30f, 4);
@@ -1299,14 +1297,14 @@ public class RocketControlScript : MonoBehaviour
 			this.UpdateAnim(CharaAnim.Vaccum);
 			this.multiplyWeaponScript.SetEnable(30f, this.transform.position);
 			break;
-		case 18:
+		case (int)ItemType.BoosterCharge:
 			// Lasting items bump maintainItemCount and place their mark after 0.5 s. The Update*
 			// callbacks then read the count to choose a slot.
 			GameGlobal.boosterCharge = true;
 			this.maintainItemCount = checked(this.maintainItemCount + 1);
 			this.Invoke("UpdateBoosterCharge", 0.5f);
 			break;
-		case 19:
+		case (int)ItemType.HpDouble:
 			// This fills life to the doubled cap and raises the cap to match, so a cap of 100
 			// becomes 200 and life becomes 200.
 			this.property.lifeCount = GameGlobal.maxHPGage * 2;
@@ -1314,7 +1312,7 @@ public class RocketControlScript : MonoBehaviour
 			this.maintainItemCount = checked(this.maintainItemCount + 1);
 			this.Invoke("UpdateHpDouble", 0.5f);
 			break;
-		case 20:
+		case (int)ItemType.ChargeDouble:
 			this.SetChargeDouble();
 			this.maintainItemCount = checked(this.maintainItemCount + 1);
 			this.Invoke("UpdateChargeDouble", 0.5f);
@@ -1344,15 +1342,15 @@ public class RocketControlScript : MonoBehaviour
 		}
 		if (this.shieldEquip)
 		{
-			this.treasureArray[9].percentage = 1;
+			this.treasureArray[(int)ItemType.Shield].percentage = 1;
 		}
 		if (this.multiplyEquip)
 		{
-			this.treasureArray[8].percentage = 1;
+			this.treasureArray[(int)ItemType.MultiBonus].percentage = 1;
 		}
 		if (this.blackHoleEquip)
 		{
-			this.treasureArray[10].percentage = 1;
+			this.treasureArray[(int)ItemType.BlackHole].percentage = 1;
 		}
 	}
 	public virtual void UpdateBoosterCharge()
