@@ -185,10 +185,9 @@ public class GameMenuScript : MonoBehaviour {
 	}
 	
 	public virtual void OnGUI () {
-		bool exitExist = true;
 		GUI.depth = 1;
-		GUI.BeginGroup(new Rect(Screen.width / 2 - 240, Screen.height / 2 - 160 , 480, 320));
-		GUI.Box(new Rect(0, 0, 480, 320), "", GuiStyleBg);
+		GUI.BeginGroup(new Rect(Screen.width / 2 - 240, Screen.height / 2 - 160 , gameMenuWidth, gameMenuHeight));
+		GUI.Box(new Rect(0, 0, gameMenuWidth, gameMenuHeight), "", GuiStyleBg);
 		
 		if(iapScript.enabled) {
 			GUI.EndGroup();
@@ -198,7 +197,7 @@ public class GameMenuScript : MonoBehaviour {
 		GUI.Box(new Rect(0, 0, gameMenuWidth, gameMenuHeight), "", GuiStyleGameMenuBG);
 		// While the popup is enabled, the buttons are disabled. The escape key is read from Input,
 		// so GUI.enabled does not block it.
-		if(popupBehaviour.enabled == exitExist) GUI.enabled = false;
+		if(popupBehaviour.enabled) GUI.enabled = false;
 		
 		if(GUI.Button(new Rect(gameMenuWidth-54, 4, 43, 43), "", GuiStyleBackButton)
 		   || (Input.GetKeyDown("escape"))) {
@@ -553,11 +552,9 @@ public class GameMenuScript : MonoBehaviour {
 		Camera.main.SendMessage("FadeOut");
 		yield return new WaitForSeconds(0.5f);
 		
-		int themaIdx = GameGlobal.curThemaIdx;
-		
 		// Theme 0 goes to the intro unless it is skipped. Other themes go to the tutorial on the
 		// first run. fadeTextures needs at least 2 entries.
-		if(themaIdx == 0) {
+		if(GameGlobal.curThemaIdx == 0) {
 			
 			if(Config.introSkip) {
 				Camera.main.SendMessage("SetTexture", fadeTextures[1]);
@@ -586,15 +583,14 @@ public class GameMenuScript : MonoBehaviour {
 	}
 	
 	public virtual bool BuyItem(int idx, int slotIdx) {
-		bool exitExist = true;
 		
 		for(int i=0; i<Config.slot.Length; i++) {
 			// This loop allows one item type in only one enabled slot. It also makes a second
 			// BuyItem call for the same drop return false.
-			if(Config.slot[i].enable == exitExist && Config.slot[i].type == shopItemList[idx].type) return false;
+			if(Config.slot[i].enable && Config.slot[i].type == shopItemList[idx].type) return false;
 		}
 		
-		if(Config.slot[slotIdx].enable == exitExist && Config.slot[slotIdx].type == ShopItemType.None) {
+		if(Config.slot[slotIdx].enable && Config.slot[slotIdx].type == ShopItemType.None) {
 			if(Config.carrotCount >= shopItemList[idx].cost) {
 				
 				Config.slot[slotIdx].type = shopItemList[idx].type;

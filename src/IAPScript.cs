@@ -63,7 +63,7 @@ public class IAPScript : MonoBehaviour {
 	public void OnGUI() {
 		GUI.depth = 0;
 		
-		GUI.BeginGroup(new Rect(Screen.width/2 - gameMenuWidth/2, Screen.height/2 - gameMenuHeight/2, 480, 320));
+		GUI.BeginGroup(new Rect(Screen.width/2 - gameMenuWidth/2, Screen.height/2 - gameMenuHeight/2, gameMenuWidth, gameMenuHeight));
 			GUI.Box(new Rect(0,0,gameMenuWidth,gameMenuHeight), "", this.GuiStyleIAPBG);
 
 			if(popupBehaviour.enabled==true){
