@@ -188,13 +188,12 @@ public class OptionScript : MonoBehaviour {
     
     public void OnGUI () {
         
-        bool bTrue = true;
-        if(twitterBehaviour.enabled == bTrue)
+        if(twitterBehaviour.enabled)
             return;
         
         GUI.Box(new Rect(Screen.width/2-480/2, Screen.height/2-320/2, 480, 320), "", GuiStyleBg); 
         
-        if(popupBehaviour.enabled == bTrue)
+        if(popupBehaviour.enabled)
             GUI.enabled = false;
 
         GUI.BeginGroup(new Rect(Screen.width/2-480/2, Screen.height/2-320/2, 480, 320));
@@ -245,22 +244,22 @@ public class OptionScript : MonoBehaviour {
 
 
         int i = 0;
-        int result;
+        int typeIdx;
         for(i=0;i<Config.slot.Length; i++) {
             if(Config.slot[i].enable) {
                 GUI.Label(new Rect(328, 108+i*65, 49, 49), shopSlotBG);
 
                 if(Config.slot[i].type != ShopItemType.None) {
-                    result = (int)Config.slot[i].type;
+                    typeIdx = (int)Config.slot[i].type;
                     if(slotItemScale[i] < 1) {
                         slotItemScale[i] += Time.deltaTime * 3;
                         if(slotItemScale[i] > 1)
                             slotItemScale[i] = 1;
                     }
-                    if (GUI.Button(new Rect(329+(1-slotItemScale[i])*20,112+i*65+(1-slotItemScale[i])*20,41*slotItemScale[i],41*slotItemScale[i]), shopItemTexture[result], GuiStyleShop_ItemSlot)) {
-                        Debug.Log("Slot button" + i + " Clicked! " + result);
+                    if (GUI.Button(new Rect(329+(1-slotItemScale[i])*20,112+i*65+(1-slotItemScale[i])*20,41*slotItemScale[i],41*slotItemScale[i]), shopItemTexture[typeIdx], GuiStyleShop_ItemSlot)) {
+                        Debug.Log("Slot button" + i + " Clicked! " + typeIdx);
                         Config.slot[i].type = ShopItemType.None;
-                        SetCarrotCount(shopItemList[result].cost);
+                        SetCarrotCount(shopItemList[typeIdx].cost);
                         audio.PlayOneShot(buyCancelSound);
                         SaveConfig();
                     }
@@ -340,31 +339,26 @@ public class OptionScript : MonoBehaviour {
     }
 
     public bool BuyItem(int idx) {
-        bool bTrue = true;
-        int result;
         if(Config.carrotCount < shopItemList[idx].cost) {
-            result = 0;
+            return false;
         } else {
             for(int i=0;i<Config.slot.Length; i++) {
-                if(Config.slot[i].enable == bTrue && Config.slot[i].type == shopItemList[idx].type) {
-                    result = 0;
-                    return result != 0;
+                if(Config.slot[i].enable && Config.slot[i].type == shopItemList[idx].type) {
+                    return false;
                 }
             }
             for(int i=0;i<Config.slot.Length; i++) {
-                if(Config.slot[i].enable == bTrue && Config.slot[i].type == ShopItemType.None) {
+                if(Config.slot[i].enable && Config.slot[i].type == ShopItemType.None) {
                     Config.slot[i].type = shopItemList[idx].type;
                     Config.slot[i].count = shopItemList[idx].count;
                     SetCarrotCount(-shopItemList[idx].cost);
                     slotItemScale[i] = 0.001f;
                     audio.PlayOneShot(itemBuySound);
-                    result = 1;
-                    return result != 0;
+                    return true;
                 }
             }
-            result = 0;
+            return false;
         }
-        return result != 0;
     }
     
     public void SoundProcess() {
@@ -388,7 +382,7 @@ public class OptionScript : MonoBehaviour {
         bool isBGM = Config.sound.isBGM;        
         bool isSE = Config.sound.isSE;
         float soundVolume = Config.sound.soundVolume;       
-        bool enableNetwShare = Config.enableNetwork;
+        bool enableNetwork = Config.enableNetwork;
         bool isFullScreen = Config.isFullScreen;
 
         
@@ -428,7 +422,7 @@ public class OptionScript : MonoBehaviour {
         if( isBGM !=    Config.sound.isBGM ||
             isSE !=     Config.sound.isSE ||
             soundVolume !=  Config.sound.soundVolume ||
-            enableNetwShare !=  Config.enableNetwork ||
+            enableNetwork !=  Config.enableNetwork ||
             isFullScreen != Config.isFullScreen) {
             SaveConfig();
             new MessageSoundUpdate();
@@ -448,11 +442,9 @@ public class OptionScript : MonoBehaviour {
         GUI.Label(new Rect(21, 78, 363, 221), howToPlay.howToPlayTextures[howToPlay.curTextureIdx]);
 
         if(howToPlay.howToPlayTextures.Length > 1) {
-            float alpha = 0.5f;
-            
             Color tempColor = GUI.color;
 
-            tempColor.a = alpha;
+            tempColor.a = 0.5f;
 
             GUI.color = tempColor;
 
@@ -663,10 +655,8 @@ public class OptionScript : MonoBehaviour {
 
         for(int n=0; n<tblCount; n++) {
             fbFriendAll[n] = new FBFriendAll();
-            string tempStr = "id" + (n+1);
-            fbFriendAll[n].id = tbl[tempStr].ToString();
-            tempStr = "name" + (n+1);
-            fbFriendAll[n].name = tbl[tempStr].ToString();
+            fbFriendAll[n].id = tbl["id" + (n+1)].ToString();
+            fbFriendAll[n].name = tbl["name" + (n+1)].ToString();
             form.AddField("id"+(n+1),  fbFriendAll[n].id);
         }
         
@@ -674,10 +664,7 @@ public class OptionScript : MonoBehaviour {
         yield return www;
         
         if (www.error == null && www.text.IndexOf("error") == -1) {
-            string tempText = www.text;      
-            string[]    fbRecords = null;
-            tempText = tempText.Replace("<br>","&");
-            fbRecords = tempText.Split('&');
+            string[] fbRecords = www.text.Replace("<br>","&").Split('&');
             
             fbRecordsCount = int.Parse(fbRecords[0]);
             fbRecordsCount = Mathf.Clamp(fbRecordsCount, 0, fbRecords.Length - 1);
@@ -748,7 +735,6 @@ public class OptionScript : MonoBehaviour {
 
     public IEnumerator WebServerUpdate(int mode) {
         if(rank.score.Length > 0) {
-            string url = null;
             int tempStore = 0;
             if(Application.platform == RuntimePlatform.IPhonePlayer) tempStore = 50;
             else if(Application.platform == RuntimePlatform.Android) tempStore = 51;
@@ -767,9 +753,7 @@ public class OptionScript : MonoBehaviour {
                 WWW www = new WWW(webServerRegisterRankURL, form);
                 yield return www;   
                 if (www.error == null && www.text.IndexOf("error") == -1) {
-                    url = www.text;
-                    
-                    string[] result = url.Split(',');   
+                    string[] result = www.text.Split(',');   
                     if(result.Length > 0 ) { 
                         int res = int.Parse(result[0]);
                         switch(res) {
@@ -789,8 +773,7 @@ public class OptionScript : MonoBehaviour {
                     new MessageSetPopup("FAIL_REGISTER_SCORE_WEB", string.Empty);
                 }
             } else {
-                url = webServerDisplayRank + "?Gamename=" + "RocketFly" + "&d_num=" + Config.MACAddress;
-                Application.OpenURL(url);
+                Application.OpenURL(webServerDisplayRank + "?Gamename=" + "RocketFly" + "&d_num=" + Config.MACAddress);
             }
         }
     }
