@@ -45,9 +45,8 @@ public class ItemGageScript : MonoBehaviour {
         barSprite = spriteManager.AddSprite(itemGageBar.gameObject, gageWidth, gageHeight, 327, 694, 327, 70, true);
         spriteManager.MoveToFront(barSprite);
 
-        float bannerOffName = -5.472837f;
         Vector3 position = transform.position;
-        position.y = bannerOffName;
+        position.y = -5.472837f;
         transform.position = position;
 
         // Disabling the component also stops Update, so the gauge stays hidden and frozen until
@@ -56,24 +55,20 @@ public class ItemGageScript : MonoBehaviour {
     }
 
     public virtual void _BannerEnable() {
-        float bannerOffName = -4.12265f;
         Vector3 position = transform.position;
-        position.y = bannerOffName;
+        position.y = -4.12265f;
         transform.position = position;
-        float bannerOffName2 = 0.17f;
         Vector3 markPosition = itemMark.transform.position;
-        markPosition.y = bannerOffName2;
+        markPosition.y = 0.17f;
         itemMark.transform.position = markPosition;
     }
 
     public virtual void _BannerDisable() {
-        float bannerOffName = -6.421239f;
         Vector3 position = transform.position;
-        position.y = bannerOffName;
+        position.y = -6.421239f;
         transform.position = position;
-        float bannerOffName2 = 0.078f;
         Vector3 markPosition = itemMark.transform.position;
-        markPosition.y = bannerOffName2;
+        markPosition.y = 0.078f;
         itemMark.transform.position = markPosition;
     }
 
@@ -97,20 +92,15 @@ public class ItemGageScript : MonoBehaviour {
             spriteManager.ShowSprite(bgSprite);
             spriteManager.ShowSprite(barSprite);
 
-            float bannerOffName;
-            float bannerOffName2;
-
             // The mark's horizontal position differs only when running full screen at a screen
             // height of 720 pixels.
             if (Config.isFullScreen && Screen.height == 720) {
-                bannerOffName = 0.886f;
                 Vector3 markPosition = itemMark.transform.position;
-                markPosition.x = bannerOffName;
+                markPosition.x = 0.886f;
                 itemMark.transform.position = markPosition;
             } else {
-                bannerOffName2 = 0.928f;
                 Vector3 markPosition = itemMark.transform.position;
-                markPosition.x = bannerOffName2;
+                markPosition.x = 0.928f;
                 itemMark.transform.position = markPosition;
             }
         } else {

@@ -35,10 +35,10 @@ public class ItemSlotScript : MonoBehaviour {
                 // ItemType. The ShopItemType and ItemType values must therefore line up with each
                 // other and with itemTextures.
                 SetSlot(i, (int)Config.slot[i].type);
-                ShopItemType form = Config.slot[i].type;
+                ShopItemType type = Config.slot[i].type;
                 // These three types get a slot but stay hidden. CheckMaintainItem applies them on
                 // its own.
-                if (form == ShopItemType.BoosterCharge || form == ShopItemType.HpDouble || form == ShopItemType.ChargeDouble) {
+                if (type == ShopItemType.BoosterCharge || type == ShopItemType.HpDouble || type == ShopItemType.ChargeDouble) {
                     slots[i].slotTexture.enabled = false;
                     slots[i].slotText.text = String.Empty;
                     slots[i].slotTextShadow.text = String.Empty;
@@ -61,8 +61,8 @@ public class ItemSlotScript : MonoBehaviour {
     public virtual IEnumerator CheckMaintainItem() {
         int i;
         for (i = 0; i < slots.Length; i++) {
-            ItemType form3 = slots[i].type;
-            if (form3 == ItemType.BoosterCharge || form3 == ItemType.HpDouble || form3 == ItemType.ChargeDouble) {
+            ItemType type = slots[i].type;
+            if (type == ItemType.BoosterCharge || type == ItemType.HpDouble || type == ItemType.ChargeDouble) {
                 yield return new WaitForSeconds(0.2f);
 
                 UseItemSlot(i);

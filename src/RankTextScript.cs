@@ -127,12 +127,11 @@ public partial class RankTextScript : MonoBehaviour {
     }
 
     public virtual void Update() {
-        bool hiddenState = true;
         if (networkState)
             if (activateRank) {
                 // A hidden label while the rank is active comes from _SetDisable. The stored rank
                 // is passed to SetRank again, with curRank cleared to 0 first.
-                if (rankTextSprite.hidden == hiddenState) {
+                if (rankTextSprite.hidden) {
                     int val = curRank;
                     curRank = 0;
                     SetRank(val);
