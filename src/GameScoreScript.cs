@@ -7,7 +7,7 @@ public class GameScoreScript : MonoBehaviour {
     public Transform[] score;
     public LinkedSpriteManager spriteManager;
 
-    float scaleZ;
+    float scaleValue;
     string val_str;
     string val_strBackup;
     float scaleTemp;
@@ -17,7 +17,7 @@ public class GameScoreScript : MonoBehaviour {
     public virtual void Start() {
         // The first digit's resting height is the scale that Update shrinks any enlarged digit
         // back to.
-        scaleZ = score[0].localScale.y;
+        scaleValue = score[0].localScale.y;
         val_strBackup = "0000000";
         numberUV = new Vector2[10];
         int i = 0;
@@ -34,22 +34,22 @@ public class GameScoreScript : MonoBehaviour {
             spriteManager.MoveToFront(numberSprite[i]);
             i++;
         }
-        Sprite regularScoreSpace = spriteManager.AddSprite(scoreText.gameObject, 3.2f, 1.0f, 75, 305, 173, 44, true);
-        spriteManager.MoveToFront(regularScoreSpace);
+        Sprite scoreTextSprite = spriteManager.AddSprite(scoreText.gameObject, 3.2f, 1.0f, 75, 305, 173, 44, true);
+        spriteManager.MoveToFront(scoreTextSprite);
         InitScore();
     }
 
     public virtual void Update() {
         int i;
         for (i = 0; i < score.Length; i++) {
-            if (score[i].localScale.y <= scaleZ) continue;
+            if (score[i].localScale.y <= scaleValue) continue;
             Vector3 scale = score[i].localScale;
             // The digit shrinks at 15 units per second and clamps at the resting scale, so it
             // never ends up smaller than rest.
             scale.x = scale.x - 15 * Time.deltaTime;
             scale.y = scale.y - 15 * Time.deltaTime;
-            if (scale.x <= scaleZ) scale.x = scaleZ;
-            if (scale.y <= scaleZ) scale.y = scaleZ;
+            if (scale.x <= scaleValue) scale.x = scaleValue;
+            if (scale.y <= scaleValue) scale.y = scaleValue;
             score[i].localScale = scale;
         }
     }
@@ -67,7 +67,7 @@ public class GameScoreScript : MonoBehaviour {
             numberSprite[i].hidden = leading;
             numberSprite[i].lowerLeftUV = numberUV[digit];
             if (val_str[i] != val_strBackup[i] && !leading) {
-                scaleTemp = scaleZ * 1.5f;
+                scaleTemp = scaleValue * 1.5f;
                 score[i].localScale = new Vector3(scaleTemp, scaleTemp, score[i].localScale.z);
             }
         }

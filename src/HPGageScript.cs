@@ -47,8 +47,8 @@ public class HPGageScript : MonoBehaviour {
         } else {
             // Once the bar has settled below 30 life, it pulses between white and red.
             if (charaObjectScript.property.lifeCount < 30) {
-                float ro = Mathf.Abs(Mathf.Sin(Time.timeSinceLevelLoad * 10));
-                barSprite.SetColor(new Color(1, ro, ro, 1));
+                float pulse = Mathf.Abs(Mathf.Sin(Time.timeSinceLevelLoad * 10));
+                barSprite.SetColor(new Color(1, pulse, pulse, 1));
             } else barSprite.SetColor(new Color(1, 1, 1, 1));
             gageReduceTime = 0;
         }
