@@ -493,7 +493,6 @@ public class OptionScript : MonoBehaviour {
         }
 
         GUI.skin = customSkin;
-        Color tempColor;
         GUI.Box (new Rect (5, 7, 385, 297), "", GuiStyleRankBack);
 
         if(recordIdx == 0) {
